@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Unity calls this OnEnable, so it passes the message on to DeactivateParticle's OnEnable.
+/// </summary>
+public class PuckHitPool : DeactivateParticle {
+
+	void OnEnable () {
+		base.OnEnable();
+	}
+}

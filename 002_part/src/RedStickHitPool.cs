@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Unity calls this OnEnable, so it passes the message on to DeactivateParticle's OnEnable.
+/// </summary>
+public class RedStickHitPool : DeactivateParticle
+{
+	void OnEnable()
+	{
+		base.OnEnable();
+	}
+}
