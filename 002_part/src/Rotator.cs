@@ -53,12 +53,12 @@ using UnityEngine;
 	{
 		if (torque != null)
 		{
-			if (GameplayTest.@get.State == State.Play || GameplayTest.@get.State == State.Goal)
+			if (GameplayTest.@get.State == State.Playtime || GameplayTest.@get.State == State.Goal)
 				cachedTransform.RotateAround(torque.position, Vector3.up, 15 * Time.fixedDeltaTime);
 		}
 		else
 		{
-			if (GameplayTest.@get.State == State.Play || GameplayTest.@get.State == State.Goal)
+			if (GameplayTest.@get.State == State.Playtime || GameplayTest.@get.State == State.Goal)
 				cachedTransform.Rotate(0, 0, rotationSpeed);
 		}
 	}

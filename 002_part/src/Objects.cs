@@ -1,0 +1,8 @@
+/// <summary>
+/// Tag names of the two paddles.
+/// </summary>
+public enum Objects
+{
+	PlayerOne,
+	PlayerTwo
+}

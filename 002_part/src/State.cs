@@ -1,0 +1,8 @@
+public enum State
+{
+	Countdown,
+	Playtime,
+	Pause,
+	Gameover,
+	Goal
+}
