@@ -22,6 +22,9 @@ static class Program
 
 		var watch = new Watch();
 		Scenes.Register(watch);
+		// A table scene started directly starts as if the player came from the menu's bets panel.
+		if (scene != "Menu")
+			AppSettings.Menu = false;
 		Engine.Start(scene);
 		watch.Report();
 

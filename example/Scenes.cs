@@ -24,6 +24,7 @@ static class Scenes
 		Engine.DefineLayer(LayerDontCollideWithPuck, "DontCollideWithPuck");
 		Physics.IgnoreLayerCollision(LayerDontCollideWithPuck, LayerPuck);
 		Engine.RegisterScene("Menu", () => Build(Menu));
+		Engine.RegisterScene("Glow", () => Build(Glow));
 	}
 
 	static void Build(Action builder)
@@ -279,4 +280,104 @@ static class Scenes
 		Wire(menu.ButtonPlay, menu, "HideMenuButtons", "HideTablesScrollView", "ShowBetsPanel");
 	}
 
+
+	// ---- the table scenes ----
+
+	/// <summary>The match UI: gameplay panels under the top and right anchors, the pause panel and
+	/// the results panels, every public widget of UIGame, the buttons wired to the gameplay.</summary>
+	static UIGame GameUI(MonoBehaviour gameplay)
+	{
+		Transform ui = UI(out UICamera uiCamera, out UIRoot root);
+		UIGame game = Add<UIGame>(Obj("UIGame", ui));
+		game.NGUICamera = uiCamera;
+		game.Root = root;
+		var anchors = new[] { "AnchorTopLeft", "AnchorTop", "AnchorTopRight", "AnchorRight", "AnchorCenter", "AnchorLeft" }
+			.ToDictionary(n => n, n => Obj(n, ui).transform);
+		UIPanel Panel(string name, string anchor) { return Add<UIPanel>(Obj(name, anchors[anchor])); }
+
+		UIPanel score = Panel("PanelScore", "AnchorTopLeft"), time = Panel("PanelTime", "AnchorTop");
+		UIPanel buttons = Panel("PanelButtons", "AnchorTopRight"), volume = Panel("PanelVolume", "AnchorRight");
+		game.PanelsGameplay = new List<UIPanel> { score, time, buttons, volume };
+		Widget(game, "LabelScoreP1", score.transform);
+		Widget(game, "LabelScoreP2", score.transform);
+		Widget(game, "LabelTime", time.transform);
+		Widget(game, "ButtonPause", buttons.transform);
+		Widget(game, "ButtonShare", buttons.transform);
+		Widget(game, "ButtonVolume", volume.transform);
+		Widget(game, "LabelCountdown", anchors["AnchorCenter"]);
+
+		UIPanel pause = Panel("PanelPause", "AnchorCenter");
+		game.PanelsPause = new List<UIPanel> { pause };
+		foreach (string name in new[] { "ButtonResume", "ButtonMainMenu", "SpriteResumeShadow", "SpriteMainMenuShadow" })
+			Widget(game, name, pause.transform);
+
+		UIPanel results = Panel("PanelResults", "AnchorCenter"), left = Panel("PanelResultsLeft", "AnchorLeft"), right = Panel("PanelResultsRight", "AnchorRight");
+		game.PanelsResults = new List<UIPanel> { results, left, right };
+		foreach (string name in new[] { "LabelResultsWinLoose", "LabelResultsScore", "LabelResultsMoney" })
+			Widget(game, name, results.transform);
+		Widget(game, "ButtonMainMenuResults", left.transform);
+		Widget(game, "ButtonReplay", right.transform, false);
+		RemainingWidgets(game, ui);
+		foreach (UIPanel panel in game.PanelsPause.Concat(game.PanelsResults))
+		{
+			panel.alpha = 0;
+			panel.gameObject.SetActive(false);
+		}
+
+		Wire(game.ButtonPause, gameplay, "ButtonPauseOnClick");
+		Wire(game.ButtonResume, gameplay, "ButtonResumeOnClick");
+		Wire(game.ButtonMainMenu, gameplay, "ButtonMainMenuOnClick");
+		Wire(game.ButtonMainMenuResults, gameplay, "ButtonMainMenuOnClick");
+		Wire(game.ButtonVolume, gameplay, "ButtonVolumeOnClick");
+		Wire(game.ButtonShare, gameplay, "ButtonShareOnClick");
+		if (gameplay is GameplayTest)
+			Wire(game.ButtonReplay, gameplay, "WatchReplay");
+		return game;
+	}
+
+	/// <summary>A reflector prefab for Resources: a box collider of the given size.</summary>
+	static GameObject Reflector(string path, string tag, Vector3 size, bool rotating)
+	{
+		GameObject go = Obj(path.Substring(path.LastIndexOf('/') + 1), null, Vector3.zero, tag, LayerReflector);
+		Add<BoxCollider>(go).size = size;
+		if (rotating)
+		{
+			Obj("Torque", go.transform);
+			Add<Rotator>(go).Center = Obj("Center", go.transform);
+		}
+		else if (tag == "OtherReflector" && path.Contains("Moving"))
+			Add<Rotator>(go);
+		Resources.Register(path, Engine.Prefab(go));
+		return go;
+	}
+
+	static void Glow()
+	{
+		Common();
+		Reflector("Reflectors/NewPhysics/RotatingReflector", "RotatingReflector", new Vector3(12, 2, 2), true);
+		Reflector("Reflectors/NewPhysics/MovingReflector", "OtherReflector", new Vector3(4, 2, 4), false);
+		Reflector("Reflectors/NewPhysics/StaticReflector", "OtherReflector", new Vector3(4, 2, 4), false);
+
+		GameplayTest gameplay = Add<GameplayTest>(Obj("GameplayTest"));
+		GameUI(gameplay);
+		LargeTable();
+		GameObject one = Stick("StickOne", new Vector3(0, 0, -30), "PlayerOne");
+		Add<PlayerTest>(one).PrefabStickHit = Prefab("StickHit", typeof(RedStickHitPool));
+		GameObject two = Stick("StickTwo", new Vector3(0, 0, 30), "PlayerTwo");
+		Add<AITest>(two).PrefabStickHit = Prefab("RedStickHit", typeof(RedStickHitPool)).GetComponent<RedStickHitPool>();
+		gameplay.StickOne = one;
+		gameplay.StickTwo = two;
+		gameplay.TimeLeft = 120;
+
+		Add<DisplayFPS>(Obj("DisplayFPS"));
+		LookAtCamera look = Add<LookAtCamera>(Obj("LookAtCamera", null, new Vector3(30, 0, 0)));
+		look.Camera = Camera.main ?? UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().First();
+		look.Error = 90;
+		GameObject viewport = Obj("ViewportCamera", null, new Vector3(0, 50, 0));
+		Add<Camera>(viewport);
+		UIViewport port = Add<UIViewport>(viewport);
+		Transform anchors = Obj("Anchors", viewport.transform).transform;
+		port.topLeft = Obj("Top Left", anchors, new Vector3(-10, -50, 10)).transform;
+		port.bottomRight = Obj("Bottom Right", anchors, new Vector3(10, -50, -10)).transform;
+	}
 }

@@ -30,4 +30,12 @@ public class MoneyTests
 		Assert.Equal("600", run.Value("AppSettings.MaxMoney"));
 		Assert.Equal("650", run.Value("AppSettings.MaxMoney", 1));
 	}
+
+	[Fact]
+	public void TheSoundSettingLastsIntoANewRun()
+	{
+		string prefs = Host.NewPrefs();
+		Assert.Equal("True", Host.Run(prefs, "Glow", "show AppSettings.SoundEnabled", "click ButtonVolume", "quit").Value("AppSettings.SoundEnabled"));
+		Assert.Equal("False", Host.Run(prefs, null, "show AppSettings.SoundEnabled", "quit").Value("AppSettings.SoundEnabled"));
+	}
 }
