@@ -137,7 +137,7 @@ class Commands
 		Type type = target == null ? (Type)value : target.GetType();
 		for (int i = used; i < path.Length; i++)
 		{
-			value = Member(type, target, path[i]);
+			value = int.TryParse(path[i], out int index) && target is IEnumerable items ? items.Cast<object>().ElementAt(index) : Member(type, target, path[i]);
 			target = value;
 			type = value?.GetType();
 			if (value == null && i < path.Length - 1)
