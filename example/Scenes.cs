@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-static class Scenes
+public static class Scenes
 {
 	public const int LayerUI = 5, LayerStick = 8, LayerPuck = 9, LayerWall = 10, LayerReflector = 11, LayerDontCollideWithPuck = 12;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-class Watch
+public class Watch
 {
 	string scene = string.Empty;
 	string state = string.Empty;

@@ -11,13 +11,19 @@ static class Stage
 
 	public static void Start(string scene, Action build)
 	{
+		Listen();
+		Engine.RegisterScene(scene, build);
+		Engine.Start(scene);
+	}
+
+	/// <summary>Fresh printed lines and a fresh PlayerPrefs file.</summary>
+	public static void Listen()
+	{
 		if (!listening)
 			Engine.Printed += Lines.Add;
 		listening = true;
 		Lines.Clear();
 		PlayerPrefs.Open(Host.NewPrefs());
-		Engine.RegisterScene(scene, build);
-		Engine.Start(scene);
 	}
 
 	public static void Run(float seconds)
@@ -53,5 +59,20 @@ static class Stage
 		rules.PrefabPuckHit = Engine.Prefab(new GameObject("Hit")).AddComponent<PuckHitPool>();
 		rules.PrefabPuckSpawn = Engine.Prefab(new GameObject("Spawn")).AddComponent<PuckSpawnPool>();
 		return rules;
+	}
+}
+
+/// <summary>The host's own scenes, started in this process.</summary>
+static class HostScenes
+{
+	static bool registered;
+
+	public static void Start(string scene)
+	{
+		if (!registered)
+			Scenes.Register(new Watch());
+		registered = true;
+		Stage.Listen();
+		Engine.Start(scene);
 	}
 }

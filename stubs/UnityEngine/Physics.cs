@@ -15,17 +15,17 @@ namespace UnityEngine
 		public float drag;
 		public float mass = 1f;
 		public bool isKinematic;
-		[NonSerialized] internal Vector3 pendingVelocity;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		/// <summary>Forces act over one fixed step, at once.</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			switch (mode)
 			{
-				case ForceMode.Force: pendingVelocity += force * (Time.fixedDeltaTime / mass); break;
-				case ForceMode.Acceleration: pendingVelocity += force * Time.fixedDeltaTime; break;
+				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
 				case ForceMode.VelocityChange: velocity += force; break;
 			}
@@ -300,12 +300,9 @@ namespace UnityEngine
 			float fastest = 0;
 			foreach (Rigidbody r in bodies.Where(r => r.Movable))
 			{
-				r.velocity += r.pendingVelocity;
 				r.velocity *= Mathf.Clamp01(1f - dt * r.drag);
 				fastest = Math.Max(fastest, r.velocity.magnitude * dt);
 			}
-			foreach (Rigidbody r in bodies)
-				r.pendingVelocity = Vector3.zero;
 			int steps = Mathf.Clamp((int)Math.Ceiling(fastest / 0.5f), 1, 30);
 			var now = new Dictionary<(Collider, Collider), (bool trigger, Vector3 point, Vector3 normal)>();
 			var withBody = colliders.Select(c => c.attachedRigidbody != null).ToArray();
