@@ -277,7 +277,7 @@ public static class Scenes
 		Widget(menu, "MoPubBannerBets", ui).transform.localPosition = new Vector3(0, 2, 0);
 		Widget(menu, "ButtonRecGameplay", ui, false);
 		RemainingWidgets(menu, ui);
-		Wire(menu.ButtonPlay, menu, "HideMenuButtons", "HideTablesScrollView", "ShowBetsPanel");
+		Wire(menu.ButtonPlay, menu, "HideTablesScrollView", "HideMenuButtons", "ShowBetsPanel");
 	}
 
 

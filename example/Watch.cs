@@ -54,6 +54,11 @@ public class Watch
 			kind = "label";
 			value = label.text;
 		}
+		else if (c is UICenterOnChild centre)
+		{
+			kind = "centre";
+			value = centre.centeredObject == null ? string.Empty : centre.centeredObject.name;
+		}
 		else if (c is UIPanel || c is UIButton)
 		{
 			kind = c is UIPanel ? "panel" : "button";

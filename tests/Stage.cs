@@ -62,16 +62,13 @@ static class Stage
 	}
 }
 
-/// <summary>The host's own scenes, started in this process.</summary>
+/// <summary>The host's own scenes, started in this process (registered again, since a small
+/// stage may have taken the Menu's name).</summary>
 static class HostScenes
 {
-	static bool registered;
-
 	public static void Start(string scene)
 	{
-		if (!registered)
-			Scenes.Register(new Watch());
-		registered = true;
+		Scenes.Register(new Watch());
 		Stage.Listen();
 		Engine.Start(scene);
 	}

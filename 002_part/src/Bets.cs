@@ -28,6 +28,10 @@ public class Bets : MonoBehaviour
 	{
 		// Throws if no button name matches SelectedBet, because FirstOrDefault then returns null.
 		OnBetButtonClick(GetPreviousBetButton(), true);
+		// The bets panel is open: the banner moves to its place there, as ButtonBackOnClick moves
+		// it back.
+		Plugins.get.ShowMoPubBetsBanner();
+		AppSettings.Menu = false;
 	}
 
 	void CenterOnChildEventClear(UIPanel panel = null)

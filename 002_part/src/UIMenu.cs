@@ -97,6 +97,15 @@ public class UIMenu : UIFader
 		PanelDailyBonus.gameObject.SetActive(false);
 		PanelDailyBonus.alpha = 0f;
 		ButtonGetBonus.collider.enabled = false;
+		
+		// The balance is shown now and after every change of the money.
+		AppSettings.OnMoneyAmountChanged += ShowMoney;
+		ShowMoney();
+	}
+	
+	void ShowMoney()
+	{
+		LabelMoney.text = AppSettings.Money.ToString();
 	}
 	
 	/// <summary>

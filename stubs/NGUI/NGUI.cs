@@ -114,21 +114,29 @@ public class UICenterOnChild : MonoBehaviour
 	public GameObject centeredObject;
 	public OnCenterCallback onCenter;
 
-	/// <summary>Moves the scroll panel above so the child is in the middle, then tells onCenter.</summary>
+	Transform springTarget;
+
+	/// <summary>Centres on the child and tells onCenter; the scroll panel above springs there on the
+	/// next frame, to the last child asked for.</summary>
 	public void CenterOn(Transform target)
 	{
 		centeredObject = target.gameObject;
+		springTarget = target;
+		if (onCenter != null)
+			onCenter(centeredObject);
+	}
+
+	void Update()
+	{
+		if (springTarget == null)
+			return;
 		UIPanel panel = null;
 		for (Transform t = transform; t != null && panel == null; t = t.parent)
 			panel = t.GetComponent<UIPanel>();
-		if (panel != null)
-		{
-			Vector3 p = panel.transform.localPosition;
-			panel.transform.localPosition = new Vector3(-target.localPosition.x, p.y, p.z);
-			panel.clipOffset = new Vector2(target.localPosition.x, panel.clipOffset.y);
-		}
-		if (onCenter != null)
-			onCenter(centeredObject);
+		Vector3 p = panel.transform.localPosition;
+		panel.transform.localPosition = new Vector3(-springTarget.localPosition.x, p.y, p.z);
+		panel.clipOffset = new Vector2(springTarget.localPosition.x, panel.clipOffset.y);
+		springTarget = null;
 	}
 }
 
