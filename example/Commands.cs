@@ -59,7 +59,16 @@ class Commands
 				PlayGameServices.SignIn();
 				break;
 			case "tournament":
-				Engine.Guard(Nextpeer.StartTournament);
+				Engine.Guard(() => Nextpeer.StartTournament(new NPTournamentStartDataContainer
+				{
+					TournamentUUID = "1",
+					TournamentName = "Tournament",
+					TournamentTimeSeconds = 120,
+					TournamentIsGameControlled = true,
+					TournamentNumberOfPlayers = 2,
+					CurrentPlayer = new NPTournamentPlayer { PlayerName = "Player", PlayerId = "1", IsCurrentUser = true },
+					Opponents = new[] { new NPTournamentPlayer { PlayerName = "Opponent", PlayerId = "2" } },
+				}));
 				break;
 			case "quit":
 				Engine.Quit();

@@ -36,6 +36,7 @@ public class EveryplayController : MonoBehaviour
 		Everyplay.ReadyForRecording += OnReadyForRecording;
 		Everyplay.RecordingStarted += OnRecordingStarted;
 		Everyplay.RecordingStopped += OnRecordingStopped;
+		loadedLevelName = Application.loadedLevelName;
 	}
 
 	private void Start()
@@ -124,7 +125,7 @@ public class EveryplayController : MonoBehaviour
 
 	/// <summary>
 	/// Any full-screen ad pauses recording, and outside the Menu scene also pauses play.
-	/// loadedLevelName is empty until the first level load, which counts as not Menu.
+	/// loadedLevelName is read when this wakes and again on every level load.
 	/// </summary>
 	private void OnInterstitialOpened()
 	{

@@ -158,7 +158,7 @@ public class Gameplay : MonoBehaviour
 		StickOne.GetComponent<Player>().targetStickPosition = new Vector3(0f, 0f, -9f);
 		StickTwo.rigidbody.position = new Vector3(0f, 0f, 9f);
 	}
-	void OnApplicationExit()
+	void OnApplicationQuit()
 	{
 		LeaveTournament ();
 	}

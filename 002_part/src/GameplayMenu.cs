@@ -20,6 +20,13 @@ public class GameplayMenu : MonoBehaviour
         AudioManager.get.PlayMusic("Music");
         State = State.Playtime;
         ResetObjects();
+
+        // Back from a tournament match: its result is reported and the game leaves multiplayer.
+        if (AppSettings.IsMultiplayer)
+        {
+            AppSettings.IsMultiplayer = false;
+            AppSettings.ReportScoreEvent?.Invoke(AppSettings.MultiplayerScore);
+        }
     }
 
     private void Update()

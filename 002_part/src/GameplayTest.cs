@@ -303,11 +303,6 @@ public class GameplayTest : MonoBehaviour
 		return value % 2 != 0;
 	}
 	
-	void OnApplicationExit () {
-		
-		LeaveTournament ();
-	}
-	
 	private void LeaveTournament () {
 		
 		if (AppSettings.IsMultiplayer && Nextpeer.IsCurrentlyInTournament ()) {
@@ -471,6 +466,7 @@ public class GameplayTest : MonoBehaviour
 
 	private void OnApplicationQuit () {
 		
+		LeaveTournament ();
 		EveryplayController.get.Stop ();
 		
 		PlayerPrefs.DeleteKey ("AirHockeySelectedBet");

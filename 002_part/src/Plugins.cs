@@ -49,6 +49,9 @@ public class Plugins : MonoBehaviour {
 			Chartboost.ShowInterstitial();
 		}
 		ori = CameraOrientation.@get.Ori;
+		// The tournament service starts with its key; a tournament it starts loads the table.
+		Nextpeer.Init(AppSettings.NextpeerKey);
+		NextpeerEvents<NPTournamentStartDataContainer>.DidTournamentStart += OnTournamentStart;
 		// Analytics and banner setup run only on the first menu load.
 		if(loadedLevelName == "Menu" && AppSettings.FirstLoad){
 			BetsBannerPosition = UIMenu.@get.MoPubBannerBets.position;
@@ -57,6 +60,10 @@ public class Plugins : MonoBehaviour {
 			CalculateBannerPosition ();
 			MoPub.Init(AppSettings.MoPubAdUnityID, string.Empty, (int)MoPubBannerMenuPosition.x, (int)MoPubBannerMenuPosition.y);
 		}
+	}
+	void OnTournamentStart (NPTournamentStartDataContainer tournament) {
+		AppSettings.IsMultiplayer = true;
+		Application.LoadLevel(AppSettings.SelectedTable.ToString());
 	}
 	Vector3 BetsBannerPosition;
 	Vector3 MenuBannerPosition;
