@@ -25,6 +25,7 @@ public static class Scenes
 		Physics.IgnoreLayerCollision(LayerDontCollideWithPuck, LayerPuck);
 		Engine.RegisterScene("Menu", () => Build(Menu));
 		Engine.RegisterScene("Glow", () => Build(Glow));
+		Engine.RegisterScene("Classic", () => Build(Classic));
 	}
 
 	static void Build(Action builder)
@@ -116,9 +117,12 @@ public static class Scenes
 
 	// ---- what every scene holds ----
 
-	static void Common()
+	/// <summary>The main camera hangs under a rig whose scale fits the table: its poses are local.</summary>
+	static void Common(float tableScale = 1f)
 	{
-		GameObject main = Obj("Main Camera", null, new Vector3(0, 128, -63), "MainCamera");
+		GameObject rig = Obj("CameraRig");
+		rig.transform.localScale = Vector3.one * tableScale;
+		GameObject main = Obj("Main Camera", rig.transform, new Vector3(0, 128, -63), "MainCamera");
 		Add<Camera>(main);
 		Add<CameraOrientation>(main);
 
@@ -285,7 +289,7 @@ public static class Scenes
 
 	/// <summary>The match UI: gameplay panels under the top and right anchors, the pause panel and
 	/// the results panels, every public widget of UIGame, the buttons wired to the gameplay.</summary>
-	static UIGame GameUI(MonoBehaviour gameplay)
+	static UIGame GameUI()
 	{
 		Transform ui = UI(out UICamera uiCamera, out UIRoot root);
 		UIGame game = Add<UIGame>(Obj("UIGame", ui));
@@ -324,6 +328,11 @@ public static class Scenes
 			panel.gameObject.SetActive(false);
 		}
 
+		return game;
+	}
+
+	static void WireGame(UIGame game, MonoBehaviour gameplay)
+	{
 		Wire(game.ButtonPause, gameplay, "ButtonPauseOnClick");
 		Wire(game.ButtonResume, gameplay, "ButtonResumeOnClick");
 		Wire(game.ButtonMainMenu, gameplay, "ButtonMainMenuOnClick");
@@ -332,7 +341,6 @@ public static class Scenes
 		Wire(game.ButtonShare, gameplay, "ButtonShareOnClick");
 		if (gameplay is GameplayTest)
 			Wire(game.ButtonReplay, gameplay, "WatchReplay");
-		return game;
 	}
 
 	/// <summary>A reflector prefab for Resources: a box collider of the given size.</summary>
@@ -359,7 +367,7 @@ public static class Scenes
 		Reflector("Reflectors/NewPhysics/StaticReflector", "OtherReflector", new Vector3(4, 2, 4), false);
 
 		GameplayTest gameplay = Add<GameplayTest>(Obj("GameplayTest"));
-		GameUI(gameplay);
+		WireGame(GameUI(), gameplay);
 		LargeTable();
 		GameObject one = Stick("StickOne", new Vector3(0, 0, -30), "PlayerOne");
 		Add<PlayerTest>(one).PrefabStickHit = Prefab("StickHit", typeof(RedStickHitPool));
@@ -379,5 +387,45 @@ public static class Scenes
 		Transform anchors = Obj("Anchors", viewport.transform).transform;
 		port.topLeft = Obj("Top Left", anchors, new Vector3(-10, -50, 10)).transform;
 		port.bottomRight = Obj("Bottom Right", anchors, new Vector3(10, -50, -10)).transform;
+	}
+
+	/// <summary>The small table, x ±6 and z ±12: floors, walls whose inner faces stand 0.85 (the
+	/// puck's radius) beyond the puck's clamps, a goal mouth 4 wide at each end with its gate; the
+	/// puck moves itself, the paddles are moved by position (kinematic, passing through as
+	/// triggers).</summary>
+	static void Classic()
+	{
+		Common(0.27f);
+		Box("FloorOne", new Vector3(0, -1.1f, -6.5f), new Vector3(12, 1, 13), "FloorOne");
+		Box("FloorTwo", new Vector3(0, -1.1f, 6.5f), new Vector3(12, 1, 13), "FloorTwo");
+		Box("WallLeft", new Vector3(-7, 1, 0), new Vector3(2, 4, 28), "WallLeft", LayerWall);
+		Box("WallRight", new Vector3(7, 1, 0), new Vector3(2, 4, 28), "WallRight", LayerWall);
+		foreach (float x in new[] { -4.5f, 4.5f })
+		{
+			Box("WallBack", new Vector3(x, 1, -12.4f), new Vector3(5, 4, 2), "WallBack", LayerWall);
+			Box("WallFront", new Vector3(x, 1, 12.4f), new Vector3(5, 4, 2), "WallFront", LayerWall);
+		}
+		Box("GateOne", new Vector3(0, 1, -13.5f), new Vector3(4, 4, 2), "GateOne", LayerWall);
+		Box("GateTwo", new Vector3(0, 1, 13.5f), new Vector3(4, 4, 2), "GateTwo", LayerWall);
+
+		GameObject puckObject = Obj("Puck", null, Vector3.zero, "Puck", LayerPuck);
+		puckObject.transform.localScale = new Vector3(1.7f, 1, 1.7f);
+		Add<Rigidbody>(puckObject).isKinematic = true;
+		Add<MeshCollider>(puckObject);
+		Obj("shaiba", puckObject.transform);
+		Add<Puck>(puckObject);
+
+		UIGame game = GameUI();
+		foreach (string name in new[] { "StickOne", "StickTwo" })
+		{
+			GameObject stick = Stick(name, new Vector3(0, 0, name == "StickOne" ? -9 : 9), name == "StickOne" ? "PlayerOne" : "PlayerTwo", true);
+			stick.transform.localScale = new Vector3(1.5f, 1, 1.5f);
+			stick.GetComponent<SphereCollider>().isTrigger = true;
+		}
+		Gameplay gameplay = Add<Gameplay>(Obj("Gameplay"));
+		gameplay.StickOne = GameObject.FindGameObjectsWithTag("PlayerOne")[0];
+		gameplay.StickTwo = GameObject.FindGameObjectsWithTag("PlayerTwo")[0];
+		gameplay.TimeLeft = 90;
+		WireGame(game, gameplay);
 	}
 }

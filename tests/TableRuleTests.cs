@@ -1,5 +1,5 @@
-// Rules of the Glow table: the payout (the stake back on a draw, twice on a win) and the rotating
-// reflector that lets the puck through from one side.
+// Rules of the tables: the payout (the stake back on a draw, twice on a win) at both tables, and
+// the Glow table's rotating reflector that lets the puck through from one side.
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +27,28 @@ public class TableRuleTests
 		Assert.Equal(money, AppSettings.Money);
 		Assert.Contains(sound, Stage.Lines);
 		Assert.True(UIGame.get.PanelsResults.TrueForAll(p => p.gameObject.activeSelf));
+	}
+
+	[Theory]
+	[InlineData(2, 0, "YOU WIN!", 150, "sound YouWon")]
+	[InlineData(1, 1, "DRAW", 100, null)]
+	[InlineData(0, 1, "YOU LOOSE", 50, "sound Loser")]
+	public void TheClassicResultPaysOutTheStake(int mine, int theirs, string verdict, int money, string sound)
+	{
+		AppSettings.Difficulty = Difficulties.Normal;
+		HostScenes.Start("Classic");
+		Stage.Run(4);
+		Assert.Equal(50, AppSettings.Money);
+		Gameplay.get.PlayerOneScore = mine;
+		Gameplay.get.PlayerTwoScore = theirs;
+		Gameplay.get.TimeLeft = 1.05f;
+		Stage.Run(0.2f);
+		Assert.Equal(State.Gameover, Gameplay.get.State);
+		Assert.Equal(verdict, UIGame.get.LabelResultsWinLoose.text);
+		Assert.Equal(money, AppSettings.Money);
+		if (sound != null)
+			Assert.Contains(sound, Stage.Lines);
+		Assert.DoesNotContain("sound Victory", Stage.Lines);
 	}
 
 	[Fact]
