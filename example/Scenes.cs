@@ -150,21 +150,29 @@ public static class Scenes
 		return rootObject.transform;
 	}
 
-	/// <summary>The large table: floors just below y = 0, walls around x ±22 and z ±45 with a goal
-	/// mouth 16 wide at each end, a gate behind each mouth, corner markers; and the puck.</summary>
+	/// <summary>Floors just below y = 0, walls whose inner faces stand at x ±x and z ±z, a goal mouth
+	/// 2 mouth wide at each end with a gate behind it.</summary>
+	static void Table(float x, float z, float mouth, float thick)
+	{
+		Box("FloorOne", new Vector3(0, -1.1f, -(z + thick) / 2), new Vector3(2 * x, 1, z + thick), "FloorOne");
+		Box("FloorTwo", new Vector3(0, -1.1f, (z + thick) / 2), new Vector3(2 * x, 1, z + thick), "FloorTwo");
+		Box("WallLeft", new Vector3(-x - thick / 2, 1, 0), new Vector3(thick, 4, 2 * z + 3 * thick), "WallLeft", LayerWall);
+		Box("WallRight", new Vector3(x + thick / 2, 1, 0), new Vector3(thick, 4, 2 * z + 3 * thick), "WallRight", LayerWall);
+		float piece = x + thick - mouth;
+		foreach (float side in new[] { -1f, 1f })
+		{
+			Box("WallBack", new Vector3(side * (mouth + piece / 2), 1, -z - thick / 2), new Vector3(piece, 4, thick), "WallBack", LayerWall);
+			Box("WallFront", new Vector3(side * (mouth + piece / 2), 1, z + thick / 2), new Vector3(piece, 4, thick), "WallFront", LayerWall);
+		}
+		Box("GateOne", new Vector3(0, 1, -z - thick / 5 - thick / 2), new Vector3(2 * mouth, 4, thick), "GateOne", LayerWall);
+		Box("GateTwo", new Vector3(0, 1, z + thick / 5 + thick / 2), new Vector3(2 * mouth, 4, thick), "GateTwo", LayerWall);
+	}
+
+	/// <summary>The large table, x ±22 and z ±45 with a goal mouth 16 wide at each end, corner
+	/// markers; and the puck.</summary>
 	static PuckTest LargeTable()
 	{
-		Box("FloorOne", new Vector3(0, -1.1f, -27.5f), new Vector3(44, 1, 55), "FloorOne");
-		Box("FloorTwo", new Vector3(0, -1.1f, 27.5f), new Vector3(44, 1, 55), "FloorTwo");
-		Box("WallLeft", new Vector3(-27, 1, 0), new Vector3(10, 4, 120), "WallLeft", LayerWall);
-		Box("WallRight", new Vector3(27, 1, 0), new Vector3(10, 4, 120), "WallRight", LayerWall);
-		foreach (float x in new[] { -20f, 20f })
-		{
-			Box("WallBack", new Vector3(x, 1, -50), new Vector3(24, 4, 10), "WallBack", LayerWall);
-			Box("WallFront", new Vector3(x, 1, 50), new Vector3(24, 4, 10), "WallFront", LayerWall);
-		}
-		Box("GateOne", new Vector3(0, 1, -52), new Vector3(16, 4, 10), "GateOne", LayerWall);
-		Box("GateTwo", new Vector3(0, 1, 52), new Vector3(16, 4, 10), "GateTwo", LayerWall);
+		Table(22, 45, 8, 10);
 		foreach (float x in new[] { -22f, 22f })
 			foreach (float z in new[] { -45f, 45f })
 				Obj("Corner", null, new Vector3(x, 0, z), "Corner");
@@ -389,24 +397,13 @@ public static class Scenes
 		port.bottomRight = Obj("Bottom Right", anchors, new Vector3(10, -50, -10)).transform;
 	}
 
-	/// <summary>The small table, x ±6 and z ±12: floors, walls whose inner faces stand 0.85 (the
-	/// puck's radius) beyond the puck's clamps, a goal mouth 4 wide at each end with its gate; the
-	/// puck moves itself, the paddles are moved by position (kinematic, passing through as
-	/// triggers).</summary>
+	/// <summary>The small table, x ±6 and z ±12: walls whose inner faces stand 0.85 (the puck's
+	/// radius) beyond the puck's clamps, a goal mouth 4 wide at each end; the puck moves itself, the
+	/// paddles are moved by position (kinematic, passing through as triggers).</summary>
 	static void Classic()
 	{
 		Common(0.27f);
-		Box("FloorOne", new Vector3(0, -1.1f, -6.5f), new Vector3(12, 1, 13), "FloorOne");
-		Box("FloorTwo", new Vector3(0, -1.1f, 6.5f), new Vector3(12, 1, 13), "FloorTwo");
-		Box("WallLeft", new Vector3(-7, 1, 0), new Vector3(2, 4, 28), "WallLeft", LayerWall);
-		Box("WallRight", new Vector3(7, 1, 0), new Vector3(2, 4, 28), "WallRight", LayerWall);
-		foreach (float x in new[] { -4.5f, 4.5f })
-		{
-			Box("WallBack", new Vector3(x, 1, -12.4f), new Vector3(5, 4, 2), "WallBack", LayerWall);
-			Box("WallFront", new Vector3(x, 1, 12.4f), new Vector3(5, 4, 2), "WallFront", LayerWall);
-		}
-		Box("GateOne", new Vector3(0, 1, -13.5f), new Vector3(4, 4, 2), "GateOne", LayerWall);
-		Box("GateTwo", new Vector3(0, 1, 13.5f), new Vector3(4, 4, 2), "GateTwo", LayerWall);
+		Table(6, 11.4f, 2, 2);
 
 		GameObject puckObject = Obj("Puck", null, Vector3.zero, "Puck", LayerPuck);
 		puckObject.transform.localScale = new Vector3(1.7f, 1, 1.7f);
