@@ -1,5 +1,5 @@
 // The puck's rules that the attract play and the match rest on: respawn after 15 s on one half,
-// the slow-down by speed band, the top speed, and Contact with walls.
+// the slow-down by speed band, the top speed, Contact with walls, and the pooled hit effects.
 using UnityEngine;
 using Xunit;
 
@@ -52,5 +52,20 @@ public class PuckRuleTests
 		Assert.True(puck.Contact);
 		Stage.Run(0.1f);
 		Assert.False(puck.Contact);
+	}
+
+	[Fact]
+	public void HitEffectsComeFromTheirPoolAndAtMostThreeShowAtOnce()
+	{
+		HostScenes.Start("Menu");
+		int most = 0, frames = 0;
+		while (frames++ < 1800)
+		{
+			Engine.Frame();
+			most = System.Math.Max(most, PuckTest.get.PrefabPuckHit.CountSpawned());
+		}
+		Assert.InRange(most, 1, 3);
+		Stage.Run(1.1f);
+		Assert.True(PuckTest.get.PrefabPuckHit.CountSpawned() < most);
 	}
 }
