@@ -112,21 +112,19 @@ class Commands
 			?? throw new ArgumentException("no type " + name);
 	}
 
-	/// <summary>A static member of the type, or a member of the scene's component of that type.</summary>
-	static object Start(string[] path, out object target, out int used)
+	/// <summary>The scene's component of the path's type, or null when the next name is a static
+	/// member of the type.</summary>
+	static object Start(string[] path, out Type type)
 	{
-		Type type = FindType(path[0]);
-		used = 1;
-		if (path.Length > 1 && (type.GetField(path[1], BindingFlags.Public | BindingFlags.Static) != null
-			|| type.GetProperty(path[1], BindingFlags.Public | BindingFlags.Static) != null
-			|| type.GetMethods(BindingFlags.Public | BindingFlags.Static).Any(m => m.Name == path[1])))
-		{
-			target = null;
-			return type;
-		}
-		target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault()
-			?? Engine.SceneObjects.Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null)
+		Type named = type = FindType(path[0]);
+		if (path.Length > 1 && (named.GetField(path[1], BindingFlags.Public | BindingFlags.Static) != null
+			|| named.GetProperty(path[1], BindingFlags.Public | BindingFlags.Static) != null
+			|| named.GetMethods(BindingFlags.Public | BindingFlags.Static).Any(m => m.Name == path[1])))
+			return null;
+		object target = UnityEngine.Object.FindObjectsOfType(named).FirstOrDefault()
+			?? Engine.SceneObjects.Select(g => g.GetComponent(named)).FirstOrDefault(c => c != null)
 			?? throw new ArgumentException("no " + path[0] + " in the scene");
+		type = target.GetType();
 		return target;
 	}
 
@@ -142,9 +140,8 @@ class Commands
 
 	static object Resolve(string[] path)
 	{
-		object value = Start(path, out object target, out int used);
-		Type type = target == null ? (Type)value : target.GetType();
-		for (int i = used; i < path.Length; i++)
+		object target = Start(path, out Type type), value = target;
+		for (int i = 1; i < path.Length; i++)
 		{
 			value = int.TryParse(path[i], out int index) && target is IEnumerable items ? items.Cast<object>().ElementAt(index) : Member(type, target, path[i]);
 			target = value;
@@ -163,10 +160,7 @@ class Commands
 		object target;
 		Type type;
 		if (owner.Length == 1)
-		{
-			object first = Start(path, out target, out int _);
-			type = target == null ? (Type)first : target.GetType();
-		}
+			target = Start(path, out type);
 		else
 		{
 			target = Resolve(owner);

@@ -11,9 +11,7 @@ static class Program
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-		Console.Out.Flush();
-		var output = Console.Out;
-		Engine.Printed += line => output.WriteLine(line);
+		Engine.Printed += Console.WriteLine;
 
 		string scene = args.Length > 0 ? args[0] : "Menu";
 		PlayerPrefs.Open(Environment.GetEnvironmentVariable("PLAYERPREFS") ?? "playerprefs.txt");

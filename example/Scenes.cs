@@ -413,15 +413,15 @@ public static class Scenes
 		Add<Puck>(puckObject);
 
 		UIGame game = GameUI();
-		foreach (string name in new[] { "StickOne", "StickTwo" })
+		GameObject[] sticks = { Stick("StickOne", new Vector3(0, 0, -9), "PlayerOne", true), Stick("StickTwo", new Vector3(0, 0, 9), "PlayerTwo", true) };
+		foreach (GameObject stick in sticks)
 		{
-			GameObject stick = Stick(name, new Vector3(0, 0, name == "StickOne" ? -9 : 9), name == "StickOne" ? "PlayerOne" : "PlayerTwo", true);
 			stick.transform.localScale = new Vector3(1.5f, 1, 1.5f);
 			stick.GetComponent<SphereCollider>().isTrigger = true;
 		}
 		Gameplay gameplay = Add<Gameplay>(Obj("Gameplay"));
-		gameplay.StickOne = GameObject.FindGameObjectsWithTag("PlayerOne")[0];
-		gameplay.StickTwo = GameObject.FindGameObjectsWithTag("PlayerTwo")[0];
+		gameplay.StickOne = sticks[0];
+		gameplay.StickTwo = sticks[1];
 		gameplay.TimeLeft = 90;
 		WireGame(game, gameplay);
 	}

@@ -16,32 +16,21 @@ public static class Interstitials
 		Engine.Print(name + ": interstitial ready");
 	}
 
-	public static void Open()
-	{
-		if (network == null || open)
-		{
-			Engine.Print("ads: no interstitial to open");
-			return;
-		}
-		open = true;
-		Engine.Print(network + ": interstitial opened");
-		if (network == "admob") AdMobManager.Raise(true);
-		else if (network == "chartboost") ChartboostManager.Raise(true);
-		else AdBuddizManager.Raise(true);
-	}
+	public static void Open() { Switch(true); }
+	public static void Close() { Switch(false); }
 
-	public static void Close()
+	static void Switch(bool opening)
 	{
-		if (!open)
+		if (network == null || open == opening)
 		{
-			Engine.Print("ads: no interstitial is open");
+			Engine.Print(opening ? "ads: no interstitial to open" : "ads: no interstitial is open");
 			return;
 		}
-		open = false;
-		Engine.Print(network + ": interstitial closed");
-		if (network == "admob") AdMobManager.Raise(false);
-		else if (network == "chartboost") ChartboostManager.Raise(false);
-		else AdBuddizManager.Raise(false);
+		open = opening;
+		Engine.Print(network + (opening ? ": interstitial opened" : ": interstitial closed"));
+		if (network == "admob") AdMobManager.Raise(opening);
+		else if (network == "chartboost") ChartboostManager.Raise(opening);
+		else AdBuddizManager.Raise(opening);
 	}
 }
 

@@ -296,7 +296,8 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			var colliders = Colliders(~0).ToList();
-			var bodies = colliders.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct().ToList();
+			Rigidbody[] body = colliders.Select(c => c.attachedRigidbody).ToArray();
+			var bodies = body.Where(r => r != null).Distinct().ToList();
 			float fastest = 0;
 			foreach (Rigidbody r in bodies.Where(r => r.Movable))
 			{
@@ -305,15 +306,14 @@ namespace UnityEngine
 			}
 			int steps = Mathf.Clamp((int)Math.Ceiling(fastest / 0.5f), 1, 30);
 			var now = new Dictionary<(Collider, Collider), (bool trigger, Vector3 point, Vector3 normal)>();
-			var withBody = colliders.Select(c => c.attachedRigidbody != null).ToArray();
 			for (int s = 0; s < steps; s++)
 			{
 				foreach (Rigidbody r in bodies.Where(r => r.Movable))
 					r.position += r.velocity * (dt / steps);
 				for (int i = 0; i < colliders.Count; i++)
 					for (int j = i + 1; j < colliders.Count; j++)
-						if (withBody[i] || withBody[j])
-							Contact(colliders[i], colliders[j], now);
+						if (body[i] != null || body[j] != null)
+							Contact(colliders[i], colliders[j], body[i], body[j], now);
 			}
 			var previous = touching;
 			touching = now.ToDictionary(p => p.Key, p => p.Value.trigger);
@@ -332,10 +332,9 @@ namespace UnityEngine
 					Tell(pair.Key, pair.Value ? "OnTriggerExit" : "OnCollisionExit", Vector3.zero, Vector3.zero);
 		}
 
-		static void Contact(Collider a, Collider b, Dictionary<(Collider, Collider), (bool, Vector3, Vector3)> now)
+		static void Contact(Collider a, Collider b, Rigidbody ra, Rigidbody rb, Dictionary<(Collider, Collider), (bool, Vector3, Vector3)> now)
 		{
-			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-			if ((ra == null && rb == null) || ra == rb || ignored.Contains((a.gameObject.layer, b.gameObject.layer)))
+			if (ra == rb || ignored.Contains((a.gameObject.layer, b.gameObject.layer)))
 				return;
 			if (!Shape.Overlap(a.Shape, b.Shape, out Vector3 normal, out float depth, out Vector3 point))
 				return;
