@@ -95,6 +95,16 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void APauseDuringTheGoalHoldsUntilResume()
+	{
+		List<string> run = Host.Run(Host.NewPrefs(), "Glow", "wait 4", "call GameplayTest.Goal PlayerOne", "wait 0.2", "click ButtonPause", "wait 2",
+			"show GameplayTest.State", "show GameplayTest.TimeLeft", "wait 1", "show GameplayTest.TimeLeft", "click ButtonResume", "wait 1.1", "show GameplayTest.State", "quit");
+		Assert.Equal("Pause", run.Value("GameplayTest.State"));
+		Assert.Equal(run.Value("GameplayTest.TimeLeft"), run.Value("GameplayTest.TimeLeft", 1));
+		Assert.Equal("Playtime", run.Value("GameplayTest.State", 1));
+	}
+
+	[Fact]
 	public void TheSoundSwitchChangesTheButtonsSprites()
 	{
 		List<string> run = Host.Run(Host.NewPrefs(), "Glow", "wait 0.1", "show UIGame.ButtonVolume.normalSprite", "click ButtonVolume",

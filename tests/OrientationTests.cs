@@ -1,4 +1,4 @@
-// Job 17: the camera follows the screen's orientation.
+// Job 17: the camera follows the screen's orientation, a turn within landscape too.
 using System.Collections.Generic;
 using Xunit;
 
@@ -30,5 +30,16 @@ public class OrientationTests
 		List<string> run = Host.Run(Host.NewPrefs(), null, "wait 0.1", "orientation LandscapeLeft", "wait 0.5", "orientation LandscapeLeft", "wait 0.5", "orientation Portrait", "wait 0.5", "quit");
 		Assert.Single(run, "button ButtonBetsScrollLeft: hidden");
 		Assert.Single(run, "button ButtonBetsScrollLeft: shown");
+	}
+
+	[Fact]
+	public void ATurnToTheOtherLandscapeSideMidGlideGlidesToTheEndAndPlayGoesOn()
+	{
+		List<string> run = Host.Run(Host.NewPrefs(), "Glow", "wait 4", "orientation LandscapeLeft", "wait 0.1", "orientation LandscapeRight", "wait 0.1",
+			"show CameraOrientation.IsChanging", "wait 20", "show CameraOrientation.IsChanging", "show Camera.main.transform.localPosition", "show GameplayTest.State", "quit");
+		Assert.Equal("True", run.Value("CameraOrientation.IsChanging"));
+		Assert.Equal("False", run.Value("CameraOrientation.IsChanging", 1));
+		Assert.Equal("(-39.0, 80.0, 0.0)", run.Value("Camera.main.transform.localPosition"));
+		Assert.Equal("Playtime", run.Value("GameplayTest.State"));
 	}
 }

@@ -73,7 +73,7 @@ public class ServiceTests
 	public void ATournamentMatchTakesNoStakeCannotPauseAndReportsOnceBackInTheMenu()
 	{
 		List<string> run = Host.Run(Host.NewPrefs(), null, "wait 1", "tournament", "wait 5", "show AppSettings.Money", "click ButtonPause", "wait 0.5",
-			"show GameplayTest.State", "wait 130", "show AppSettings.IsMultiplayer", "click ButtonPlay", "wait 0.5", "click 50", "click ButtonBetsPlay",
+			"show GameplayTest.State", "wait 150", "show AppSettings.IsMultiplayer", "click ButtonPlay", "wait 0.5", "click 50", "click ButtonBetsPlay",
 			"wait 5", "show AppSettings.Money", "click ButtonPause", "click ButtonMainMenu", "wait 1", "quit");
 		Assert.Equal("100", run.Value("AppSettings.Money"));
 		Assert.Equal("Playtime", run.Value("GameplayTest.State"));

@@ -1,5 +1,9 @@
-// Rules of the tables: the payout (the stake back on a draw, twice on a win) at both tables, and
-// the Glow table's rotating reflector that lets the puck through from one side.
+// Rules of the tables: the payout (the stake back on a draw, twice on a win) at both tables, none
+// in a tournament; the rotating reflectors that let the puck through from one side; the classic
+// puck's wall bounce; the Glow paddle's press and release, whether or not a frame runs a physics
+// step, and its launch when boxed in.
+using System;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -66,5 +70,97 @@ public class TableRuleTests
 		Stage.Run(1f / 60);
 		Assert.Equal(LayerMask.NameToLayer("DontCollideWithPuck"), reflector.layer);
 		Assert.NotEqual(0f, reflector.transform.eulerAngles.y);
+	}
+
+	[Theory]
+	[InlineData(0, 2, "0")]
+	[InlineData(2, 0, "2")]
+	public void AClassicTournamentReportsALossAsZeroAndPaysNothing(int mine, int theirs, string reported)
+	{
+		HostScenes.Start("Classic");
+		Stage.Run(4);
+		Nextpeer.Init("key");
+		Nextpeer.StartTournament(0);
+		AppSettings.IsMultiplayer = true;
+		int money = AppSettings.Money;
+		Gameplay.get.PlayerOneScore = mine;
+		Gameplay.get.PlayerTwoScore = theirs;
+		Gameplay.get.TimeLeft = 1.05f;
+		Stage.Run(0.2f);
+		Assert.Contains("nextpeer: tournament over with score " + reported, Stage.Lines);
+		Assert.Equal(money, AppSettings.Money);
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Theory]
+	[InlineData(0, -1, true)]
+	[InlineData(0, 1, false)]
+	[InlineData(-0.866f, 0.5f, true)]
+	public void TheClassicRotatingReflectorTurnedPast270LetsThePuckThroughFromOneSide(float x, float z, bool through)
+	{
+		HostScenes.Start("Classic");
+		Stage.Run(4);
+		GameObject reflector = Stage.Box("RotatingReflector", new Vector3(0, 0, 4 * z), new Vector3(4, 4, 1));
+		reflector.AddComponent<Rigidbody>().isKinematic = true;
+		reflector.transform.localEulerAngles = new Vector3(0, 300, 0);
+		Puck.get.rigidbody.position = new Vector3(0, 0, 2.5f * z);
+		Puck.get.Movement = new Vector3(x, 0, z);
+		Stage.Run(0.1f);
+		Assert.Equal(through, Puck.get.Movement == new Vector3(x, 0, z));
+	}
+
+	[Fact]
+	public void TheClassicPuckTurnsAwayFromASideWallItStillTouches()
+	{
+		HostScenes.Start("Classic");
+		Stage.Run(4);
+		Puck.get.rigidbody.position = new Vector3(5.1f, 0, 0);
+		Puck.get.Movement = new Vector3(0.3f, 0, 0);
+		Stage.Run(1);
+		Assert.True(Puck.get.Movement.x < 0);
+		Assert.True(Puck.get.rigidbody.position.x < 4.9f);
+	}
+
+	/// <summary>Input on a frame that runs no physics step.</summary>
+	static void BetweenSteps(Action input)
+	{
+		while (Engine.NextFrameHasFixedStep)
+			Engine.Frame();
+		input();
+		Engine.Frame();
+	}
+
+	static Vector3 Screen(Vector3 point) { return Camera.main.WorldToScreenPoint(point); }
+
+	[Fact]
+	public void APressAndAReleaseBetweenPhysicsStepsCatchAndLaunchThePuck()
+	{
+		HostScenes.Start("Glow");
+		Stage.Run(4);
+		PuckTest.get.SpawnOnPlayerSide();
+		Stage.Run(0.5f);
+		BetweenSteps(() => Engine.Touch(Screen(PuckTest.get.rigidbody.position)));
+		Stage.Run(3);
+		Assert.True(PuckTest.get.IsCatched);
+		BetweenSteps(Engine.Release);
+		Stage.Run(0.1f);
+		Assert.False(PuckTest.get.IsCatched);
+	}
+
+	[Fact]
+	public void APaddleBoxedInOnEveryDiagonalStillLaunchesThePuck()
+	{
+		HostScenes.Start("Glow");
+		Stage.Run(4);
+		Vector3 at = new Vector3(0, 0, -25);
+		Engine.Touch(Screen(at));
+		Stage.Run(3);
+		foreach (float x in new[] { -5f, 5f })
+			foreach (float z in new[] { -5f, 5f })
+				Stage.Box("Block", PlayerTest.get.rigidbody.position + new Vector3(x, 0, z), new Vector3(4, 4, 4));
+		PuckTest.get.IsCatched = true;
+		Engine.Release();
+		Assert.True(Task.Run(() => Stage.Run(0.1f)).Wait(10000));
+		Assert.False(PuckTest.get.IsCatched);
 	}
 }

@@ -99,9 +99,9 @@ public class CameraOrientation : MonoBehaviour
 		}
 		else
 		{
-			// Start pose for the glide; MoveCamera sets its own start again. Pairs not listed
-			// below, such as LandscapeLeft to LandscapeRight, start no move and leave the camera
-			// here.
+			// Start pose for the glide; MoveCamera sets its own start again. Every pair below
+			// starts a move, a turn within portrait or within landscape too, so a move that this
+			// change stopped is always followed by one that ends.
 			if(orientation == ScreenOrientation.Portrait || orientation == ScreenOrientation.PortraitUpsideDown)
 			{
 				Camera.main.transform.localPosition = portraitRightPositionStart;
@@ -117,7 +117,7 @@ public class CameraOrientation : MonoBehaviour
 			{
 				StartCoroutine(MoveCamera(portraitLeftPositionStart, portraitPosition, portraitLeftRotationStart, portraitRotation));
 			}
-			if(orientation == ScreenOrientation.Portrait && prevOri == ScreenOrientation.LandscapeRight)
+			if(orientation == ScreenOrientation.Portrait && (prevOri == ScreenOrientation.LandscapeRight || prevOri == ScreenOrientation.PortraitUpsideDown))
 			{
 				StartCoroutine(MoveCamera(portraitRightPositionStart, portraitPosition, portraitRightRotationStart, portraitRotation));
 			}
@@ -125,11 +125,11 @@ public class CameraOrientation : MonoBehaviour
 			{
 				StartCoroutine(MoveCamera(portraitLeftPositionStart, portraitPosition, portraitLeftRotationStart, portraitRotation));
 			}
-			if(orientation == ScreenOrientation.PortraitUpsideDown && prevOri == ScreenOrientation.LandscapeRight)
+			if(orientation == ScreenOrientation.PortraitUpsideDown && (prevOri == ScreenOrientation.LandscapeRight || prevOri == ScreenOrientation.Portrait))
 			{
 				StartCoroutine(MoveCamera(portraitRightPositionStart, portraitPosition, portraitRightRotationStart, portraitRotation));
 			}
-			if(orientation == ScreenOrientation.LandscapeLeft && prevOri == ScreenOrientation.Portrait)
+			if(orientation == ScreenOrientation.LandscapeLeft && (prevOri == ScreenOrientation.Portrait || prevOri == ScreenOrientation.LandscapeRight))
 			{
 				StartCoroutine(MoveCamera(landscapePositionStart, landscapePosition, landscapeRotationStart, landscapeRotation));
 			}
@@ -137,7 +137,7 @@ public class CameraOrientation : MonoBehaviour
 			{
 				StartCoroutine(MoveCamera(landscapePositionStart, landscapePosition, landscapeRotationStart, landscapeRotation));
 			}
-			if(orientation == ScreenOrientation.LandscapeRight && prevOri == ScreenOrientation.Portrait)
+			if(orientation == ScreenOrientation.LandscapeRight && (prevOri == ScreenOrientation.Portrait || prevOri == ScreenOrientation.LandscapeLeft))
 			{
 				StartCoroutine(MoveCamera(landscapePositionStart, landscapePosition, landscapeRotationStart, landscapeRotation));
 			}

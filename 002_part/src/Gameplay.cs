@@ -88,9 +88,11 @@ public class Gameplay : MonoBehaviour
 		int scoreResult = PlayerOneScore - PlayerTwoScore;
 		if (AppSettings.IsMultiplayer && Nextpeer.IsCurrentlyInTournament())
 		{
-			// A negative difference wraps to a very large unsigned value when cast to uint.
-			Nextpeer.ReportControlledTournamentOverWithScore((uint)scoreResult);
+			// A loss reports 0, since a negative difference would wrap when cast to uint; a
+			// tournament takes no stake, so nothing is paid out.
+			Nextpeer.ReportControlledTournamentOverWithScore((uint)Mathf.Max(scoreResult, 0));
 			Application.LoadLevel("Menu");
+			return;
 		}
 
 		string moneyResult = string.Empty; ;
@@ -179,10 +181,9 @@ public class Gameplay : MonoBehaviour
 	
 	void PauseActivity (ScreenOrientation orientation)
 	{
-		// Stopping by name only matches coroutines started by name; this one is started by
-		// enumerator.
+		// Started by name, so that stopping by name ends an earlier pause.
 		StopCoroutine("HackPause");
-		StartCoroutine(HackPause(0.5f));
+		StartCoroutine("HackPause", 0.5f);
 	}
 	private IEnumerator HackPause(float pauseTime)
 	{

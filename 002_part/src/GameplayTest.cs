@@ -269,6 +269,11 @@ public class GameplayTest : MonoBehaviour
 		PuckTest.get.rigidbody.position	= Vector3.zero;
 		
 		yield return new WaitForSeconds (1f);
+
+		// A pause taken during the goal is waited out, so play does not start under the pause panel.
+		while (State == State.Pause) {
+			yield return null;
+		}
 		
 		ResetObjects ();
 
@@ -313,6 +318,7 @@ public class GameplayTest : MonoBehaviour
 	
 	public void ButtonShareOnClick () {
 			
+		FacebookManager.sessionOpenedEvent -= Post;
 		FacebookManager.sessionOpenedEvent += Post;
 		FacebookAndroid.init (true);
 		FacebookAndroid.login ();
@@ -341,7 +347,7 @@ public class GameplayTest : MonoBehaviour
 		//here is the logic to pause Gameplay Activity
 		
 		StopCoroutine ("HackPause");
-		StartCoroutine (HackPause (0.5f));
+		StartCoroutine ("HackPause", 0.5f);
 	}
 	
 	private IEnumerator HackPause (float pauseTime) {

@@ -23,6 +23,7 @@ public class PlayerTest : CachedComponent {
 
 	float puckCatchTime = 0f;
 	bool tryCatch;
+	bool pressed, released;
 	RaycastHit hit;
 	Collision lastCollision;
 	
@@ -52,6 +53,9 @@ public class PlayerTest : CachedComponent {
 
 	// Update is called once per frame
 	void Update () {
+		// A press or release is kept for the next physics step, since a frame may run none.
+		pressed |= Input.GetMouseButtonDown(0);
+		released |= Input.GetMouseButtonUp(0);
 	}
 
 	void FixedUpdate() {
@@ -59,15 +63,16 @@ public class PlayerTest : CachedComponent {
 		// in this step.
 		cachedRigidbody.velocity = Vector3.zero;
 		if(GameplayTest.@get.State == State.Countdown || GameplayTest.@get.State == State.Gameover || GameplayTest.@get.State == State.Pause){
+			pressed = released = false;
 			return;
 		}
 
 		if (Input.GetMouseButton(0) ||
-			Input.GetMouseButtonDown(0)){
+			pressed){
 			ProperlyMoveRigidbody();
 		}
 
-		if(Input.GetMouseButtonDown(0)) {
+		if(pressed) {
 			TryCatchPuck();
 		}
 		
@@ -85,10 +90,11 @@ public class PlayerTest : CachedComponent {
 			if(GameplayTest.@get.OnPenalty != null)
 				GameplayTest.@get.OnPenalty();
 		}
-		if (Input.GetMouseButtonUp(0)) {
+		if (released) {
 			     tryCatch = false;
 			LaunchPuck();
 		}
+		pressed = released = false;
 		Vector3 directionAndDistance = target - cachedRigidbody.position;
 		Vector3 direction = directionAndDistance.normalized;
 		float distance = directionAndDistance.magnitude;
@@ -166,8 +172,9 @@ public class PlayerTest : CachedComponent {
 			PuckTest.@get.IsCatched = false;
 			Vector3 finalV = lastPositiveVelocity;
 			// Picks random directions until none hits anything within 9.5 units. If no direction
-			// is clear, this loop never ends.
-			while(Physics.Raycast(cachedRigidbody.position, finalV.normalized, 9.5f)){
+			// is clear, the last of 100 tries is taken.
+			int tries = 0;
+			while(tries++ < 100 && Physics.Raycast(cachedRigidbody.position, finalV.normalized, 9.5f)){
 				finalV = GetRandomVelocity();
 			}
 			// velocity.normalized.magnitude is 1, or 0 when velocity is zero, so the launch is
@@ -192,8 +199,8 @@ public class PlayerTest : CachedComponent {
 
 	void FindNearestReflector ()
 	{
-		// Assumes reflectors is not empty. Items on the Stick layer are skipped.
-		nearestReflector = reflectors[0];
+		// Assumes reflectors is not empty. Items on the Stick layer are skipped, unless all are.
+		nearestReflector = reflectors.FirstOrDefault(r => r.layer != layerStick) ?? reflectors[0];
 		for(int i = 0; i < reflectors.Count; i++){
 			if(Vector3.Distance(nearestReflector.transform.position, cachedRigidbody.position) > Vector3.Distance(reflectors[i].transform.position, cachedRigidbody.position) && reflectors[i].layer != layerStick){
 				nearestReflector = reflectors[i];

@@ -101,13 +101,13 @@ public class Puck : MonoBehaviour
 
 		}
 
-		// Heading in degrees offset by 90, folded by 180 steps, then compared with reflector
+		// Heading in degrees offset by 90, wrapped into -180..180, then compared with reflector
 		// rotation in WhichSideOfReflector.
 		Angle = Mathf.Atan2(Movement.z, Movement.x) * Mathf.Rad2Deg + 90;
 		while (Angle > 180)
-			Angle -= 180;
+			Angle -= 360;
 		while (Angle < -180)
-			Angle += 180;
+			Angle += 360;
 
 	}
 
@@ -159,13 +159,14 @@ public class Puck : MonoBehaviour
 		}
 		if(collider.gameObject.CompareTag("WallLeft") || collider.gameObject.CompareTag("WallRight"))
 		{
-			Movement.x = -Movement.x;
+			// Turned away from the wall, so a puck still touching it next frame does not turn back.
+			Movement.x = Mathf.Abs(Movement.x) * Mathf.Sign(rigidbody.position.x - collider.transform.position.x);
 			PlayCollisionSound();
 			return true;
 		}
 		if(collider.gameObject.CompareTag("WallFront") || collider.gameObject.CompareTag("WallBack"))
 		{
-			Movement.z = -Movement.z;
+			Movement.z = Mathf.Abs(Movement.z) * Mathf.Sign(rigidbody.position.z - collider.transform.position.z);
 			PlayCollisionSound();
 			return true;
 		}
@@ -235,7 +236,8 @@ public class Puck : MonoBehaviour
 	private bool WhichSideOfReflector(Collider collider)
 	{
 		float reflectorAngle = collider.transform.localEulerAngles.y;
-		if (Angle > reflectorAngle - 90f && Angle < reflectorAngle + 90f)
+		// The gap is taken across 0/360, since Angle lies in -180..180 and the rotation in 0..360.
+		if (Mathf.Abs(Mathf.DeltaAngle(reflectorAngle, Angle)) < 90f)
 		{
 			return false;
 		}

@@ -160,15 +160,16 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
-		public static float LerpAngle(float a, float b, float t)
+		public static float DeltaAngle(float current, float target)
 		{
-			float delta = Repeat(b - a, 360f);
-			if (delta > 180f)
-				delta -= 360f;
-			return a + delta * Clamp01(t);
+			float delta = Repeat(target - current, 360f);
+			return delta > 180f ? delta - 360f : delta;
 		}
+		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
 	}
 
 	/// <summary>The engine's random numbers; the host seeds them so a run repeats.</summary>

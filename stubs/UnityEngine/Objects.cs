@@ -180,9 +180,9 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName)
+		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
-			return Coroutines.Start(this, (IEnumerator)Engine.Call(this, methodName), methodName);
+			return Coroutines.Start(this, (IEnumerator)Engine.Call(this, methodName, value), methodName);
 		}
 
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }

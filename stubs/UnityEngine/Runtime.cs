@@ -255,10 +255,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object Call(MonoBehaviour b, string name)
+		internal static object Call(MonoBehaviour b, string name, object value = null)
 		{
 			MethodInfo m = Find(b.GetType(), name);
-			return m == null ? null : m.Invoke(b, new object[m.GetParameters().Length]);
+			object[] args = new object[m == null ? 0 : m.GetParameters().Length];
+			if (args.Length > 0 && value != null)
+				args[0] = value;
+			return m == null ? null : m.Invoke(b, args);
 		}
 
 		/// <summary>An exception in a script is printed and the frame goes on, as in the engine.</summary>
