@@ -282,11 +282,15 @@ public class AIMenu : CachedComponent {
          puckInCorner = true;
 
          state = AIState.Atacking;
+
+         timer = 0;
       } else if (Mathf.Abs(Vector3.Distance(pos, cachedRigidbody.position)) < distanceToAtack &&
             !PuckTest.get.Contact && !puckWasInCorner) {
          puckInCorner = false;
 
          state = AIState.Atacking;
+
+         timer = 0;
       }
 
       if (PuckTest.get.FieldPlacement != player) {

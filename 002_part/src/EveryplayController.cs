@@ -31,7 +31,11 @@ public class EveryplayController : MonoBehaviour
 		else
 		{
 			if(this != _instance)
+			{
+				// A duplicate goes without subscribing, so the handlers run once.
 				Destroy(this.gameObject);
+				return;
+			}
 		}
 		Everyplay.ReadyForRecording += OnReadyForRecording;
 		Everyplay.RecordingStarted += OnRecordingStarted;

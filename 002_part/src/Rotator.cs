@@ -54,7 +54,7 @@ using UnityEngine;
 		if (torque != null)
 		{
 			if (GameplayTest.@get.State == State.Playtime || GameplayTest.@get.State == State.Goal)
-				cachedTransform.RotateAround(torque.position, Vector3.up, 15 * Time.fixedDeltaTime);
+				cachedTransform.RotateAround(torque.position, Vector3.up, 15 * Time.deltaTime);
 		}
 		else
 		{

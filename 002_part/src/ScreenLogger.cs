@@ -19,9 +19,8 @@ public class ScreenLogger : MonoBehaviour {
 	
 	public void Message (string msg)
 	{	
-		// The dot matches any character, so any character followed by a space counts. The log
-		// clears once there are more than 10 matches.
-		if (Regex.Matches(orientations, ". ").Count > 10) {
+		// Each entry ends its line, so the log clears once it holds more than 10 entries.
+		if (Regex.Matches(orientations, "\n").Count > 10) {
 			orientations = string.Empty;
 		}
 		

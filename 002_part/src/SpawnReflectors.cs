@@ -24,7 +24,7 @@ public static class SpawnReflectors
 		if (UnityEngine.Random.value > 0.5f)
 		{
 			// symetric
-			int shift = UnityEngine.Random.Range(0, 5);
+			int shift = UnityEngine.Random.Range(0, pos1.Length);
 			Object.Instantiate(staticReflector, pos1[shift], Quaternion.identity);
 			// Negating mirrors through the origin: (20,0,-42) becomes (-20,0,42).
 			Object.Instantiate(staticReflector, -pos1[shift], Quaternion.identity);

@@ -343,8 +343,7 @@ public class UIMenu : UIFader
 	{
 		Transform background = button.transform.GetChild(0);
 		Animation anim = background.animation;
-		// This always activates ButtonMultiplayer, whichever button is passed in.
-		ButtonMultiplayer.gameObject.SetActive(true);
+		button.gameObject.SetActive(true);
 		
 		if(anim.isPlaying == true)
 		{
