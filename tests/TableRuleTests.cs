@@ -10,6 +10,22 @@ using Xunit;
 [Collection("in-process engine")]
 public class TableRuleTests
 {
+	/// <summary>A table scene, past its countdown.</summary>
+	static void Play(string scene)
+	{
+		HostScenes.Start(scene);
+		Stage.Run(4);
+	}
+
+	/// <summary>Sets the classic table's score and lets its clock run out.</summary>
+	static void EndClassicMatch(int mine, int theirs)
+	{
+		Gameplay.get.PlayerOneScore = mine;
+		Gameplay.get.PlayerTwoScore = theirs;
+		Gameplay.get.TimeLeft = 1.05f;
+		Stage.Run(0.2f);
+	}
+
 	[Theory]
 	[InlineData(3, 1, "YOU WIN!", "+50", 150, "sound Victory")]
 	[InlineData(2, 2, "DRAW", "+0", 100, "sound Victory")]
@@ -17,8 +33,7 @@ public class TableRuleTests
 	public void TheResultPaysOutTheStake(int mine, int theirs, string verdict, string profit, int money, string sound)
 	{
 		AppSettings.Difficulty = Difficulties.Normal;
-		HostScenes.Start("Glow");
-		Stage.Run(4);
+		Play("Glow");
 		Assert.Equal(50, AppSettings.Money);
 		GameplayTest.get.PlayerOneScore = mine;
 		GameplayTest.get.PlayerTwoScore = theirs;
@@ -40,13 +55,9 @@ public class TableRuleTests
 	public void TheClassicResultPaysOutTheStake(int mine, int theirs, string verdict, int money, string sound)
 	{
 		AppSettings.Difficulty = Difficulties.Normal;
-		HostScenes.Start("Classic");
-		Stage.Run(4);
+		Play("Classic");
 		Assert.Equal(50, AppSettings.Money);
-		Gameplay.get.PlayerOneScore = mine;
-		Gameplay.get.PlayerTwoScore = theirs;
-		Gameplay.get.TimeLeft = 1.05f;
-		Stage.Run(0.2f);
+		EndClassicMatch(mine, theirs);
 		Assert.Equal(State.Gameover, Gameplay.get.State);
 		Assert.Equal(verdict, UIGame.get.LabelResultsWinLoose.text);
 		Assert.Equal(money, AppSettings.Money);
@@ -58,8 +69,7 @@ public class TableRuleTests
 	[Fact]
 	public void TheRotatingReflectorLetsThePuckThroughFromOneSideOnly()
 	{
-		HostScenes.Start("Glow");
-		Stage.Run(4);
+		Play("Glow");
 		GameObject reflector = GameObject.FindGameObjectsWithTag("RotatingReflector")[0];
 		Rigidbody puck = PuckTest.get.rigidbody;
 		puck.velocity = Vector3.zero;
@@ -77,16 +87,12 @@ public class TableRuleTests
 	[InlineData(2, 0, "2")]
 	public void AClassicTournamentReportsALossAsZeroAndPaysNothing(int mine, int theirs, string reported)
 	{
-		HostScenes.Start("Classic");
-		Stage.Run(4);
+		Play("Classic");
 		Nextpeer.Init("key");
 		Nextpeer.StartTournament(0);
 		AppSettings.IsMultiplayer = true;
 		int money = AppSettings.Money;
-		Gameplay.get.PlayerOneScore = mine;
-		Gameplay.get.PlayerTwoScore = theirs;
-		Gameplay.get.TimeLeft = 1.05f;
-		Stage.Run(0.2f);
+		EndClassicMatch(mine, theirs);
 		Assert.Contains("nextpeer: tournament over with score " + reported, Stage.Lines);
 		Assert.Equal(money, AppSettings.Money);
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -98,8 +104,7 @@ public class TableRuleTests
 	[InlineData(-0.866f, 0.5f, true)]
 	public void TheClassicRotatingReflectorTurnedPast270LetsThePuckThroughFromOneSide(float x, float z, bool through)
 	{
-		HostScenes.Start("Classic");
-		Stage.Run(4);
+		Play("Classic");
 		GameObject reflector = Stage.Box("RotatingReflector", new Vector3(0, 0, 4 * z), new Vector3(4, 4, 1));
 		reflector.AddComponent<Rigidbody>().isKinematic = true;
 		reflector.transform.localEulerAngles = new Vector3(0, 300, 0);
@@ -112,8 +117,7 @@ public class TableRuleTests
 	[Fact]
 	public void TheClassicPuckTurnsAwayFromASideWallItStillTouches()
 	{
-		HostScenes.Start("Classic");
-		Stage.Run(4);
+		Play("Classic");
 		Puck.get.rigidbody.position = new Vector3(5.1f, 0, 0);
 		Puck.get.Movement = new Vector3(0.3f, 0, 0);
 		Stage.Run(1);
@@ -135,8 +139,7 @@ public class TableRuleTests
 	[Fact]
 	public void APressAndAReleaseBetweenPhysicsStepsCatchAndLaunchThePuck()
 	{
-		HostScenes.Start("Glow");
-		Stage.Run(4);
+		Play("Glow");
 		PuckTest.get.SpawnOnPlayerSide();
 		Stage.Run(0.5f);
 		BetweenSteps(() => Engine.Touch(Screen(PuckTest.get.rigidbody.position)));
@@ -150,10 +153,8 @@ public class TableRuleTests
 	[Fact]
 	public void APaddleBoxedInOnEveryDiagonalStillLaunchesThePuck()
 	{
-		HostScenes.Start("Glow");
-		Stage.Run(4);
-		Vector3 at = new Vector3(0, 0, -25);
-		Engine.Touch(Screen(at));
+		Play("Glow");
+		Engine.Touch(Screen(new Vector3(0, 0, -25)));
 		Stage.Run(3);
 		foreach (float x in new[] { -5f, 5f })
 			foreach (float z in new[] { -5f, 5f })

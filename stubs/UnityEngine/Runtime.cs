@@ -258,10 +258,12 @@ namespace UnityEngine
 		internal static object Call(MonoBehaviour b, string name, object value = null)
 		{
 			MethodInfo m = Find(b.GetType(), name);
-			object[] args = new object[m == null ? 0 : m.GetParameters().Length];
-			if (args.Length > 0 && value != null)
+			if (m == null)
+				return null;
+			object[] args = new object[m.GetParameters().Length];
+			if (args.Length > 0)
 				args[0] = value;
-			return m == null ? null : m.Invoke(b, args);
+			return m.Invoke(b, args);
 		}
 
 		/// <summary>An exception in a script is printed and the frame goes on, as in the engine.</summary>
