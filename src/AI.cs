@@ -25,9 +25,9 @@ public class AI : MonoBehaviour
 	private Vector3 goal;
 	private Vector3 currentPosition;
 	private Vector3 targetPosition;
-	private Vector3 easyDifficultyParadox;
-	private Vector3 hardDifficultyParadox;
-	private Vector3 targetDifficultyParadox;
+	private Vector3 easyDifficultyPosition;
+	private Vector3 hardDifficultyPosition;
+	private Vector3 targetDifficultyPosition;
 
 	private RaycastHit hit;
 	private Ray ray;
@@ -36,7 +36,7 @@ public class AI : MonoBehaviour
 	private float distanceToAtack;
 	private float raycastRadius = 1.5f;
 	private float timer;
-	private float someRandomValue;
+	private float randomDepthOffset;
 	AIState state;
 	
 	private string tagBlockers;
@@ -50,7 +50,7 @@ public class AI : MonoBehaviour
 		
 		state = AIState.FirstHit;
 		goal = new Vector3(0.0f, 0.0f, 9.0f);
-		targetDifficultyParadox = new Vector3(0.0f, 0.0f, 0.0f);
+		targetDifficultyPosition = new Vector3(0.0f, 0.0f, 0.0f);
 		
 		// Uses the difficulty at wake time and is not recomputed by ChangeDifficulty; Normal gives
 		// 6 / 2 = 3 units.
@@ -121,8 +121,8 @@ public class AI : MonoBehaviour
 		
 		// Pulls toward the difficulty's holding point, tracks the puck's x, and adds a random z
 		// offset picked on entering this state.
-		targetPosition = targetDifficultyParadox - currentPosition;
-		targetPosition += new Vector3(puck.rigidbody.position.x - rigidbody.transform.position.x, 0, someRandomValue);
+		targetPosition = targetDifficultyPosition - currentPosition;
+		targetPosition += new Vector3(puck.rigidbody.position.x - rigidbody.transform.position.x, 0, randomDepthOffset);
 		// Translate works in local space; Time.deltaTime inside FixedUpdate returns the fixed
 		// step.
 		transform.Translate(targetPosition * speed / 2.0f * Time.deltaTime);
@@ -164,7 +164,7 @@ public class AI : MonoBehaviour
 		}
 		else if(Puck.@get.FieldPlacement == Players.PlayerOne && Puck.@get.Movement.z < 0 || Puck.@get.FieldPlacement == Players.PlayerOne)
 		{
-			someRandomValue = Random.Range(-1.0f, 1.0f);
+			randomDepthOffset = Random.Range(-1.0f, 1.0f);
 			state = AIState.Defending;
 		}
 		
@@ -206,7 +206,7 @@ public class AI : MonoBehaviour
 		// paddle overrides Atacking.
 		if(Puck.@get.Movement.z < 0)
 		{
-			someRandomValue = Random.Range(-1.0f, 1.0f);
+			randomDepthOffset = Random.Range(-1.0f, 1.0f);
 			state = AIState.Defending;
 		}
 		
@@ -225,7 +225,7 @@ public class AI : MonoBehaviour
 		
 		if(Puck.@get.Movement.z < 0)
 		{
-			someRandomValue = Random.Range(-1.0f, 1.0f);
+			randomDepthOffset = Random.Range(-1.0f, 1.0f);
 			state = AIState.Defending;
 		}
 
@@ -244,7 +244,7 @@ public class AI : MonoBehaviour
 		// Waits for the puck to move at all after a restart.
 		if(Puck.@get.Movement.z != 0)
 		{
-			someRandomValue = Random.Range(-1.0f, 1.0f);
+			randomDepthOffset = Random.Range(-1.0f, 1.0f);
 			state = AIState.Defending;
 		}
 	}
@@ -263,20 +263,20 @@ public class AI : MonoBehaviour
 
 		// Easy to Hard hold at z equal to speed (4, 6 or 8); harder levels hold at z 9. x is the
 		// position when called.
-		easyDifficultyParadox = new Vector3(transform.position.x, 0, speed);
-		hardDifficultyParadox = new Vector3(transform.position.x, 0, 9);
+		easyDifficultyPosition = new Vector3(transform.position.x, 0, speed);
+		hardDifficultyPosition = new Vector3(transform.position.x, 0, 9);
 
 		if(difficulty == Difficulties.Easy || 
 			difficulty == Difficulties.Normal || 
 			difficulty == Difficulties.Hard)
 		{			
-			targetDifficultyParadox = easyDifficultyParadox;
+			targetDifficultyPosition = easyDifficultyPosition;
 		}
 		else if(difficulty == Difficulties.Hardcore || 
 				difficulty == Difficulties.Hell || 
 				difficulty == Difficulties.Inferno)
 		{
-			targetDifficultyParadox =  hardDifficultyParadox;
+			targetDifficultyPosition =  hardDifficultyPosition;
 		}
 	}
 	

@@ -17,9 +17,9 @@ public class AIMenu : CachedComponent {
 
    private Vector3 currentPosition;
    private Vector3 targetPosition;
-   private Vector3 easyDifficultyParadox;
-   private Vector3 hardDifficultyParadox;
-   private Vector3 targetDifficultyParadox;
+   private Vector3 easyDifficultyPosition;
+   private Vector3 hardDifficultyPosition;
+   private Vector3 targetDifficultyPosition;
    private Vector3 goal;
    private Vector3 clampZ;
 
@@ -28,8 +28,8 @@ public class AIMenu : CachedComponent {
    float speed;
    float distanceToAtack;
    float timer;
-   float someRandomValue;
-   bool ignoreSomeShit;
+   float randomDepthOffset;
+   bool ignorePuckBehind;
    bool puckInCorner;
    bool puckWasInCorner;
 
@@ -54,7 +54,7 @@ public class AIMenu : CachedComponent {
 
       OnRestart();
 
-      ignoreSomeShit = false;
+      ignorePuckBehind = false;
    }
 
    void Initialization() {
@@ -77,9 +77,9 @@ public class AIMenu : CachedComponent {
       distanceToAtack = 9f;
 
       if (player == Players.PlayerOne) {
-         targetDifficultyParadox = new Vector3(transform.position.x, 0, -35);
+         targetDifficultyPosition = new Vector3(transform.position.x, 0, -35);
       } else if (player == Players.PlayerTwo) {
-         targetDifficultyParadox = new Vector3(transform.position.x, 0, 35);
+         targetDifficultyPosition = new Vector3(transform.position.x, 0, 35);
       }
 
       if (player == Players.PlayerOne) {
@@ -142,12 +142,12 @@ public class AIMenu : CachedComponent {
    void Defending() {
       // The offset back to the defence point is added to the puck's x scaled by 1/1.2, giving a
       // loose shadow of the puck plus random depth jitter.
-      targetPosition = targetDifficultyParadox - cachedRigidbody.position;
+      targetPosition = targetDifficultyPosition - cachedRigidbody.position;
 
       targetPosition += new Vector3(
          puckRigidbody.position.x / 1.2f - cachedRigidbody.position.x,
          0,
-         someRandomValue
+         randomDepthOffset
       );
 
       cachedRigidbody.velocity = targetPosition * speed / 3;
@@ -181,19 +181,19 @@ public class AIMenu : CachedComponent {
       cachedRigidbody.velocity = targetPosition * speed / 5f;
 
       if (PuckTest.get.FieldPlacement != player) {
-         someRandomValue = UnityEngine.Random.Range(-4f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-4f, 4f);
 
          state = AIState.Defending;
       }
 
-      // A slow puck behind the paddle is chased with ignoreSomeShit set, so Chasing will not
+      // A slow puck behind the paddle is chased with ignorePuckBehind set, so Chasing will not
       // bounce straight back to guarding the goal.
       if ((player == Players.PlayerOne && puckRigidbody.position.z > cachedRigidbody.position.z &&
             puckRigidbody.velocity.magnitude < 8f) ||
 
             (player == Players.PlayerTwo && puckRigidbody.position.z < cachedRigidbody.position.z &&
             puckRigidbody.velocity.magnitude < 8f)) {
-         ignoreSomeShit = true;
+         ignorePuckBehind = true;
 
          state = AIState.Chasing;
       } else if ((player == Players.PlayerOne && puckRigidbody.position.z > cachedRigidbody.position.z &&
@@ -209,7 +209,7 @@ public class AIMenu : CachedComponent {
       timer += Time.deltaTime;
 
       if (timer > 2f) {
-         ignoreSomeShit = true;
+         ignorePuckBehind = true;
 
          state = AIState.Chasing;
 
@@ -294,20 +294,20 @@ public class AIMenu : CachedComponent {
       }
 
       if (PuckTest.get.FieldPlacement != player) {
-         someRandomValue = UnityEngine.Random.Range(-4f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-4f, 4f);
 
          state = AIState.Defending;
 
-         ignoreSomeShit = false;
+         ignorePuckBehind = false;
       }
 
-      // Unless ignoreSomeShit is set, a puck that has slipped behind the paddle sends it back to
+      // Unless ignorePuckBehind is set, a puck that has slipped behind the paddle sends it back to
       // guard the goal.
       if ((player == Players.PlayerOne && puckRigidbody.position.z < cachedRigidbody.position.z &&
-            !ignoreSomeShit) ||
+            !ignorePuckBehind) ||
 
             (player == Players.PlayerTwo && puckRigidbody.position.z > cachedRigidbody.position.z &&
-            !ignoreSomeShit)) {
+            !ignorePuckBehind)) {
          state = AIState.DefendGoal;
       }
    }
@@ -342,25 +342,25 @@ public class AIMenu : CachedComponent {
 
       if ((player == Players.PlayerOne && puckRigidbody.velocity.z > 6f) ||
             (player == Players.PlayerTwo && puckRigidbody.velocity.z < -6f)) {
-         someRandomValue = UnityEngine.Random.Range(-4f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-4f, 4f);
 
          state = AIState.Defending;
       }
 
       if (PuckTest.get.FieldPlacement != player) {
-         someRandomValue = UnityEngine.Random.Range(-4f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-4f, 4f);
 
          state = AIState.Defending;
       }
 
       if ((player == Players.PlayerOne && puckRigidbody.position.z < cachedRigidbody.position.z &&
-            !ignoreSomeShit) ||
+            !ignorePuckBehind) ||
 
             (player == Players.PlayerTwo && puckRigidbody.position.z > cachedRigidbody.position.z &&
-            !ignoreSomeShit)) {
+            !ignorePuckBehind)) {
          state = AIState.DefendGoal;
 
-         ignoreSomeShit = false;
+         ignorePuckBehind = false;
       }
    }
 

@@ -14,9 +14,9 @@ public class AITest : CachedComponent {
    private Rigidbody puckRigidbody;
    private Vector3 currentPosition;
    private Vector3 targetPosition;
-   private Vector3 easyDifficultyParadox;
-   private Vector3 hardDifficultyParadox;
-   private Vector3 targetDifficultyParadox;
+   private Vector3 easyDifficultyPosition;
+   private Vector3 hardDifficultyPosition;
+   private Vector3 targetDifficultyPosition;
    private Vector3 goal;
    private RaycastHit hit;
    private Ray ray;
@@ -25,9 +25,9 @@ public class AITest : CachedComponent {
    float currentSpeed;
    float distanceToAtack;
    float timer;
-   float someRandomValue;
+   float randomDepthOffset;
    float raycastRadius = 1.5f;
-   bool ignoreSomeShit;
+   bool ignorePuckBehind;
    bool puckInCorner;
    bool puckWasInCorner;
    bool isLeftFirstHit;
@@ -54,9 +54,9 @@ public class AITest : CachedComponent {
       puckRigidbody = puck.rigidbody;
 
       goal = new Vector3(0, 0, 40.5f);
-      targetDifficultyParadox = new Vector3(0, 0, 0);
+      targetDifficultyPosition = new Vector3(0, 0, 0);
 
-      ignoreSomeShit = false;
+      ignorePuckBehind = false;
 
       tagBlockers = "OtherReflector";
 
@@ -150,12 +150,12 @@ public class AITest : CachedComponent {
    }
 
    void Defending() {
-      targetPosition = targetDifficultyParadox - currentPosition;
+      targetPosition = targetDifficultyPosition - currentPosition;
 
       targetPosition += new Vector3(
          puckRigidbody.position.x / 1.5f,
          0,
-         someRandomValue
+         randomDepthOffset
       );
 
       cachedRigidbody.velocity = targetPosition.normalized * speed;
@@ -193,7 +193,7 @@ public class AITest : CachedComponent {
       cachedRigidbody.velocity = targetPosition * speed / 7;
 
       if (PuckTest.get.FieldPlacement == Players.PlayerOne) {
-         someRandomValue = UnityEngine.Random.Range(-2f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-2f, 4f);
 
          state = AIState.Defending;
       }
@@ -202,7 +202,7 @@ public class AITest : CachedComponent {
          // The puck is only taken on when its speed is below 13 plus speed, so faster difficulties
          // intercept harder shots.
          if (puckRigidbody.velocity.magnitude < 13f + speed) {
-            ignoreSomeShit = true;
+            ignorePuckBehind = true;
 
             state = AIState.Chasing;
          }
@@ -238,7 +238,7 @@ public class AITest : CachedComponent {
 
                puckInCorner = true;
 
-               ignoreSomeShit = false;
+               ignorePuckBehind = false;
 
                state = AIState.Atacking;
 
@@ -248,7 +248,7 @@ public class AITest : CachedComponent {
 
                puckWasInCorner = false;
 
-               ignoreSomeShit = false;
+               ignorePuckBehind = false;
 
                state = AIState.Chasing;
 
@@ -263,7 +263,7 @@ public class AITest : CachedComponent {
             PuckTest.get.Contact && !PuckTest.get.EnableColliderOnTriggerExit) {
          puckInCorner = true;
 
-         ignoreSomeShit = true;
+         ignorePuckBehind = true;
 
          state = AIState.Atacking;
       } else if (Mathf.Abs(Vector3.Distance(pos, cachedRigidbody.position)) < distanceToAtack &&
@@ -272,14 +272,14 @@ public class AITest : CachedComponent {
       }
 
       if (PuckTest.get.FieldPlacement == Players.PlayerOne) {
-         someRandomValue = UnityEngine.Random.Range(-2f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-2f, 4f);
 
          state = AIState.Defending;
 
-         ignoreSomeShit = false;
+         ignorePuckBehind = false;
       }
 
-      if (puckRigidbody.position.z > cachedRigidbody.position.z && !ignoreSomeShit) {
+      if (puckRigidbody.position.z > cachedRigidbody.position.z && !ignorePuckBehind) {
          state = AIState.DefendGoal;
       }
 
@@ -290,7 +290,7 @@ public class AITest : CachedComponent {
       if (timer > 1f) {
          timer = 0;
 
-         ignoreSomeShit = true;
+         ignorePuckBehind = true;
 
          state = AIState.Atacking;
       }
@@ -307,7 +307,7 @@ public class AITest : CachedComponent {
          puckInCorner = true;
       }
 
-      if (puckInCorner || ignoreSomeShit) {
+      if (puckInCorner || ignorePuckBehind) {
          targetPosition = new Vector3(
             puckRigidbody.position.x,
             puckRigidbody.position.y,
@@ -332,7 +332,7 @@ public class AITest : CachedComponent {
       // drops back to defend.
       if (PuckTest.get.FieldPlacement == Players.PlayerOne ||
             puckRigidbody.velocity.z <= -(33f + speed / 10)) {
-         someRandomValue = UnityEngine.Random.Range(-2f, 4f);
+         randomDepthOffset = UnityEngine.Random.Range(-2f, 4f);
 
          state = AIState.Defending;
       }
@@ -341,10 +341,10 @@ public class AITest : CachedComponent {
          state = AIState.Defending;
       }
 
-      if (puckRigidbody.position.z > cachedRigidbody.position.z && !ignoreSomeShit) {
+      if (puckRigidbody.position.z > cachedRigidbody.position.z && !ignorePuckBehind) {
          state = AIState.DefendGoal;
 
-         ignoreSomeShit = false;
+         ignorePuckBehind = false;
       }
    }
 
@@ -418,9 +418,9 @@ public class AITest : CachedComponent {
             difficulty == Difficulties.Hard) {
          // The defence depth is 7 + speed up to Hard and 15 + speed above that. Example: Inferno
          // gives 34, close to the goal at 40.5.
-         targetDifficultyParadox = new Vector3(cachedTransform.position.x, 0, 7 + speed);
+         targetDifficultyPosition = new Vector3(cachedTransform.position.x, 0, 7 + speed);
       } else {
-         targetDifficultyParadox = new Vector3(cachedTransform.position.x, 0, 15 + speed);
+         targetDifficultyPosition = new Vector3(cachedTransform.position.x, 0, 15 + speed);
       }
    }
 

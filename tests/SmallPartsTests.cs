@@ -61,11 +61,11 @@ public class AISpeedTests
 		AITest match = new GameObject("StickTwo").AddComponent<AITest>();
 		match.ChangeDifficulty(difficulty);
 		Assert.Equal(matchSpeed, match.GetSpeed());
-		Assert.Equal(matchDepth, Depth(match, "targetDifficultyParadox"));
+		Assert.Equal(matchDepth, Depth(match, "targetDifficultyPosition"));
 		AI classic = new GameObject("StickTwo").AddComponent<AI>();
 		classic.ChangeDifficulty(difficulty);
 		Assert.Equal(classicSpeed, classic.GetSpeed());
-		Assert.Equal(classicDepth, Depth(classic, "targetDifficultyParadox"));
+		Assert.Equal(classicDepth, Depth(classic, "targetDifficultyPosition"));
 		Assert.Equal(difficulty, AppSettings.Difficulty);
 	}
 }
