@@ -45,7 +45,7 @@ public static class AppSettings
 
 	public static string FlurryKey = "YOUR_FLURRY_KEY";
 
-	public static string MoPubAdUnityID = "YOUR_MOPUB_AD_UNIT_ID";
+	public static string MoPubAdUnitID = "YOUR_MOPUB_AD_UNIT_ID";
 
 	public static Dictionary<Table, string> TableLeaderboardKeys = new Dictionary<Table, string>() { 
 		{ Table.Glow, "CgkI8u2CxLkaEAIQDA" }

@@ -354,8 +354,8 @@ public class GameplayTest : MonoBehaviour
 		
 		Time.timeScale			= 1e-06f;
 		ScreenLogger.get.Message ("Pause: true");
-		float esetTtime 		= Time.realtimeSinceStartup + pauseTime;
-		while (Time.realtimeSinceStartup < esetTtime) {
+		float pauseEndTime 		= Time.realtimeSinceStartup + pauseTime;
+		while (Time.realtimeSinceStartup < pauseEndTime) {
 			yield return 0;
 		}
 		Time.timeScale			= 1;

@@ -99,7 +99,7 @@ public class PlayerTest : CachedComponent {
 		Vector3 direction = directionAndDistance.normalized;
 		float distance = directionAndDistance.magnitude;
 		// The step is scaled by distance, so it shrinks to nothing as the paddle reaches the
-		// target; line 114 then rescales it to a fixed size.
+		// target; the rescale below then sets its length to stepLength.
 		Vector3 v = (direction * Time.fixedDeltaTime * distance);
 		float r = Vector3.Distance(cachedRigidbody.position, target);
 		
@@ -110,7 +110,7 @@ public class PlayerTest : CachedComponent {
 			// target is 8 units away (8 * 40 = 320).
 			r = Mathf.Clamp(r, 0, 8f) * 40f;
 			cachedRigidbody.drag = 0f;
-			float constRandom = Mathf.Clamp(r, 0, 550f);
+			float stepLength = Mathf.Clamp(r, 0, 550f);
 			if(IsInCollision){
 				// When pressed against a reflector or the puck, the paddle is pushed away from the
 				// nearest reflector.
@@ -121,13 +121,13 @@ public class PlayerTest : CachedComponent {
 					cachedRigidbody.AddRelativeForce((cachedRigidbody.position - nearestReflector.transform.position).normalized * 100f, ForceMode.Acceleration);
 				}
 				FindNearestReflector();
-				constRandom = Mathf.Clamp(r, 0, 10f);
+				stepLength = Mathf.Clamp(r, 0, 10f);
 			}
 		
-			// Rescales the step to length constRandom: up to 550 when free, only up to 10 while
+			// Rescales the step to stepLength: up to 550 when free, only up to 10 while
 			// touching a reflector or the puck. If the paddle sits exactly on the target, v is
 			// zero and this divides by zero, but that branch only runs when r > 0.1.
-			v *= constRandom / v.magnitude;
+			v *= stepLength / v.magnitude;
 			cachedRigidbody.AddRelativeForce(v, ForceMode.Acceleration);
 			
 			if(v.magnitude > 0)
@@ -144,8 +144,8 @@ public class PlayerTest : CachedComponent {
 	
 	void ProperlyMoveRigidbody ()
 	{
-		Ray position = Camera.main.ScreenPointToRay(Input.mousePosition);
-		if (Physics.Raycast (position, out hit, Mathf.Infinity, ProperlyMoveRigidbodyMask) && (hit.collider.CompareTag("FloorOne") || hit.collider.CompareTag("FloorTwo"))) {
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		if (Physics.Raycast (ray, out hit, Mathf.Infinity, ProperlyMoveRigidbodyMask) && (hit.collider.CompareTag("FloorOne") || hit.collider.CompareTag("FloorTwo"))) {
 			target = hit.point;
 			
 			target.y = 0;
@@ -156,11 +156,11 @@ public class PlayerTest : CachedComponent {
 	
 	void TryCatchPuck ()
 	{
-		Ray position = Camera.main.ScreenPointToRay(Input.mousePosition);
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		// Ignores layers 8 and 9; the puck must be within 6 units of the point the pointer hits,
 		// and on PlayerOne's side.
 		int mask = ~((1 << 8) | (1 << 9));
-		if (Physics.Raycast (position, out hit, Mathf.Infinity, mask) && Vector3.Distance(hit.point, puckRigidbody.position) < 6f && PuckTest.@get.FieldPlacement == Players.PlayerOne) {
+		if (Physics.Raycast (ray, out hit, Mathf.Infinity, mask) && Vector3.Distance(hit.point, puckRigidbody.position) < 6f && PuckTest.@get.FieldPlacement == Players.PlayerOne) {
 			tryCatch = true;
 		}
 	}

@@ -58,7 +58,7 @@ public class Plugins : MonoBehaviour {
 			MenuBannerPosition = UIMenu.@get.MoPubBannerMenu.position;
 			Flurry.StartSession(AppSettings.FlurryKey);
 			CalculateBannerPosition ();
-			MoPub.Init(AppSettings.MoPubAdUnityID, string.Empty, (int)MoPubBannerMenuPosition.x, (int)MoPubBannerMenuPosition.y);
+			MoPub.Init(AppSettings.MoPubAdUnitID, string.Empty, (int)MoPubBannerMenuPosition.x, (int)MoPubBannerMenuPosition.y);
 		}
 	}
 	void OnTournamentStart (NPTournamentStartDataContainer tournament) {

@@ -5,8 +5,8 @@ public class ScreenLogger : MonoBehaviour {
 
 	public static ScreenLogger @get;
 	
-	private string orientations = string.Empty;
-	private int i = 1;
+	private string messages = string.Empty;
+	private int messageNumber = 1;
 	
 	void Awake ()
 	{
@@ -20,12 +20,12 @@ public class ScreenLogger : MonoBehaviour {
 	public void Message (string msg)
 	{	
 		// Each entry ends its line, so the log clears once it holds more than 10 entries.
-		if (Regex.Matches(orientations, "\n").Count > 10) {
-			orientations = string.Empty;
+		if (Regex.Matches(messages, "\n").Count > 10) {
+			messages = string.Empty;
 		}
 		
-		orientations += i + ". " + msg + "\n";
+		messages += messageNumber + ". " + msg + "\n";
 		// The counter keeps rising across clears.
-		i++;
+		messageNumber++;
 	}
 }

@@ -13,21 +13,21 @@ public static class SpawnReflectors
 			typeof(GameObject)) as GameObject;
 		
 		Vector3 center = new Vector3(0, 0, 0);
-		Vector3[] pos1 = new Vector3[6]; // position til static reflectors
-		pos1[0] = new Vector3(20, 0, -42);
-		pos1[1] = new Vector3(-20, 0, -42);
-		pos1[2] = new Vector3(20, 0, -15); 
-		pos1[3] = new Vector3(-20, 0, -15);
-		pos1[4] = new Vector3(19, 0, -42);
-		pos1[5] = new Vector3(-19, 0, -42);
+		Vector3[] staticPositions = new Vector3[6]; // position til static reflectors
+		staticPositions[0] = new Vector3(20, 0, -42);
+		staticPositions[1] = new Vector3(-20, 0, -42);
+		staticPositions[2] = new Vector3(20, 0, -15); 
+		staticPositions[3] = new Vector3(-20, 0, -15);
+		staticPositions[4] = new Vector3(19, 0, -42);
+		staticPositions[5] = new Vector3(-19, 0, -42);
 		
 		if (UnityEngine.Random.value > 0.5f)
 		{
 			// symetric
-			int shift = UnityEngine.Random.Range(0, pos1.Length);
-			Object.Instantiate(staticReflector, pos1[shift], Quaternion.identity);
+			int shift = UnityEngine.Random.Range(0, staticPositions.Length);
+			Object.Instantiate(staticReflector, staticPositions[shift], Quaternion.identity);
 			// Negating mirrors through the origin: (20,0,-42) becomes (-20,0,42).
-			Object.Instantiate(staticReflector, -pos1[shift], Quaternion.identity);
+			Object.Instantiate(staticReflector, -staticPositions[shift], Quaternion.identity);
 		}
 		
 		else
