@@ -101,7 +101,7 @@ public static class AppSettings
 		get
 		{
 			if(UnityEngine.PlayerPrefs.HasKey(KeySoundEnabled))
-				return UnityEngine.PlayerPrefs.GetInt(KeySoundEnabled) == 0 ? false : true;
+				return UnityEngine.PlayerPrefs.GetInt(KeySoundEnabled) != 0;
 
 			return true;
 		}

@@ -173,8 +173,6 @@ public class Bets : MonoBehaviour
 	{
 		float panel_size = 1000.0f; // large enough to be outside of viewport
 
-		// Computed but not used below.
-		float aspect_ratio = (float)Screen.height / (float)Screen.width;
 		if (orientation == ScreenOrientation.LandscapeLeft
 				| orientation == ScreenOrientation.LandscapeLeft
 				| orientation == ScreenOrientation.LandscapeRight)

@@ -95,7 +95,7 @@ public class Gameplay : MonoBehaviour
 			return;
 		}
 
-		string moneyResult = string.Empty; ;
+		string moneyResult = string.Empty;
 		Debug.Log("res: " + AppSettings.Difficulty.ToString() + " ::: " + (int)AppSettings.Difficulty + " ::: " + ((int)AppSettings.Difficulty * 2));
 		if (scoreResult == 0)
 		{
@@ -122,7 +122,8 @@ public class Gameplay : MonoBehaviour
 		UIGame.get.LabelResultsScore.text = scoreResult.ToString();
 		UIGame.get.LabelResultsMoney.text = moneyResult;
 
-		UIGame.get.ShowResultsPanels();	}
+		UIGame.get.ShowResultsPanels();
+	}
 
 	void OnGUI()
 	{

@@ -9,10 +9,6 @@ public class GameplayMenu : MonoBehaviour
     public State State;
     private int score;
 
-    public GameplayMenu()
-    {
-    }
-
     private void Awake() => get = this;
 
     private void Start()

@@ -153,8 +153,7 @@ public class Player : MonoBehaviour
 			dir.Normalize();
 			float dist = minReflectorDistance + 0.1f;
 			Debug.DrawRay(nearestReflector.transform.position, dir*dist, Color.cyan);
-			Vector3 deltaPos1 = nearestReflector.transform.position + dir * dist;
-			transform.position = deltaPos1;
+			transform.position = nearestReflector.transform.position + dir * dist;
 		}
 		
 		// Difference of distances from the origin, not of positions, so sideways moves at a

@@ -145,7 +145,7 @@ public class PuckTest : CachedComponent
 
 		// Heading in degrees, turned by 90 so +z is 0. For velocity (0, 0, 1): atan2 gives 90,
 		// plus 90 is 180, which wraps to -180 below.
-		Angle = Mathf.Atan2(cachedRigidbody.velocity.z, cachedRigidbody.velocity.x) * 57.29578f + 90.0f; // 360 / 2PI
+		Angle = Mathf.Atan2(cachedRigidbody.velocity.z, cachedRigidbody.velocity.x) * Mathf.Rad2Deg + 90.0f;
 		Angle = (Angle + 180.0f) % 360.0f - 180.0f; // clamping from -180 to 180
 
 		if (IsPlaytime())
@@ -385,10 +385,9 @@ public class PuckTest : CachedComponent
     {
         foreach (var position in spawnPositions)
         {
-            var p = position;
-            if (IsPositionAvailable(p))
+            if (IsPositionAvailable(position))
             {
-                 Spawn(p);
+                 Spawn(position);
                 break;
             }
         }

@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 
-   public class Rotator : CachedComponent 
-   {
+public class Rotator : CachedComponent
+{
 	public GameObject Center;
 	public float AngleReflector = 0, AnglePuck = 0, AngleRelative = 0;
 	public bool IsTriggering = false;
@@ -66,7 +66,7 @@ using UnityEngine;
 	private void CheckSide()
 	{
 		// Within 8 units, the colliding branch leaves the layer unchanged.
-		IsTriggering = Vector3.Distance(torque.position, puckTransform.position) < 8f ? true : false; // red area fully collidable
+		IsTriggering = Vector3.Distance(torque.position, puckTransform.position) < 8f; // red area fully collidable
 		
 		Vector3 v = puckTransform.position - centerTransform.position;
 		v = puckTransform.InverseTransformDirection(v);
