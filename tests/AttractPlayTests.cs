@@ -1,4 +1,4 @@
-// Job 1: the menu's attract play between two AI paddles.
+// The menu's attract play between two AI paddles.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

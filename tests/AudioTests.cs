@@ -1,4 +1,4 @@
-// Job 18: sounds and music by name, pooled collision sounds, clearing, volume and IsPlaying.
+// Sounds and music by name, pooled collision sounds, clearing, volume and IsPlaying.
 using System.Collections.Generic;
 using Xunit;
 

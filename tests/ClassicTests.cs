@@ -1,4 +1,4 @@
-// Job 16: a match at the classic table (Gameplay, Player, AI, Puck).
+// A match at the classic table (Gameplay, Player, AI, Puck).
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 8 to 11: a match at the Glow table, catch and launch, pause, the sound switch.
+// A match at the Glow table, catch and launch, pause, the sound switch.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

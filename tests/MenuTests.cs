@@ -1,4 +1,4 @@
-// Jobs 2 to 7 in the menu: transitions, choosing and playing a bet, the daily bonus, the exit
+// The menu: transitions, choosing and playing a bet, the daily bonus, the exit
 // dialog and the balance.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 7: money and settings, stored in PlayerPrefs between runs.
+// Money and settings, stored in PlayerPrefs between runs.
 using System.Collections.Generic;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 17: the camera follows the screen's orientation, a turn within landscape too.
+// The camera follows the screen's orientation, a turn within landscape too.
 using System.Collections.Generic;
 using Xunit;
 

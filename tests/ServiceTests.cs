@@ -1,5 +1,5 @@
-// Jobs 12 to 15 and job 8 signed in: sharing, recording, ads and analytics, tournaments, the
-// leaderboard and achievements, through the service stand-ins.
+// Sharing, recording, ads and analytics, tournaments, and a match's leaderboard score and
+// achievements when signed in, through the service stand-ins.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 19: DisplayFPS, LookAtCamera, UIViewport, Extensions, Helpers and the AI speeds.
+// DisplayFPS, LookAtCamera, UIViewport, Extensions, Helpers and the AI speeds.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
